@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BundleIdentifier
+{
+	public static string identifier = "jp.co.dortedor.juuryoku";
+}

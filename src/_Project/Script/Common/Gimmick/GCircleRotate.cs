@@ -1,0 +1,122 @@
+using UnityEngine;
+
+public class GCircleRotate : MonoBehaviour 
+{
+	private enum END_TYPE
+	{
+		STOP,
+		LOOP
+	}
+
+	[SerializeField]
+	private RotatePrame[] rotatePrameList;
+	[SerializeField]
+	private END_TYPE endType;
+
+	[SerializeField]
+	private bool isAoutStart;
+
+	private float angleSpeed;
+
+	private bool isMove;
+
+	private bool isWaiting;
+	private float amountZ;
+	private float targetAmoutnZ;
+
+	private float exAmountZ;
+
+	private int index;
+
+	private void Awake()
+	{
+		this.isMove = this.isAoutStart;
+
+		this.index = 0;
+
+		this.targetAmoutnZ = this.rotatePrameList[this.index].angleAmount;
+
+		this.angleSpeed = this.rotatePrameList[this.index].angleSpeed;
+
+		this.exAmountZ = this.transform.localEulerAngles.z;
+	}
+
+	private void Update () 
+	{
+		if (this.isMove == false
+		    || this.isWaiting == true)
+		{
+			return;
+		}
+
+		this.amountZ += Time.deltaTime*this.angleSpeed*Mathf.Sign(this.targetAmoutnZ);
+
+		if (Mathf.Abs(this.amountZ) > Mathf.Abs(this.targetAmoutnZ))
+		{
+			this.transform.rotation = Quaternion.Euler(new Vector3(0,0,this.exAmountZ + this.targetAmoutnZ*Mathf.Sign(this.angleSpeed)));
+
+			this.exAmountZ = this.exAmountZ + this.targetAmoutnZ*Mathf.Sign(this.angleSpeed);
+
+			this.Invoke("Resume",this.rotatePrameList[this.index].interval);
+
+			this.isWaiting = true;
+
+			this.OnComplete();
+		}
+		else
+		{
+			this.transform.rotation = Quaternion.Euler(new Vector3(0,0,this.exAmountZ + this.amountZ));
+		}
+	}
+
+	private void OnComplete()
+	{
+		int totalAmount = this.rotatePrameList.Length;
+		switch (this.endType)
+		{
+		case END_TYPE.STOP:
+			if (this.index == totalAmount - 1)
+			{
+				this.isMove = false;
+			}
+			else
+			{
+				this.index++;
+
+				this.targetAmoutnZ = this.rotatePrameList[this.index].angleAmount;
+
+				this.angleSpeed = this.rotatePrameList[this.index].angleSpeed;
+
+				this.amountZ = 0;
+
+			}
+			break;
+		case END_TYPE.LOOP:
+			if (this.index == totalAmount - 1)
+			{
+				this.index = 0;
+			}
+			else
+			{
+				this.index++;
+			}
+
+			this.targetAmoutnZ = this.rotatePrameList[this.index].angleAmount;
+
+			this.angleSpeed = this.rotatePrameList[this.index].angleSpeed;
+
+			this.amountZ = 0;
+			break;
+		}
+	}
+
+	private void Resume()
+	{
+		this.isWaiting = false;
+	}
+	
+	public void StartMove()
+	{
+		this.isMove = true;
+	}
+}
