@@ -5,6 +5,9 @@ using System.Collections;
 
 using System.Collections.Generic;
 
+// 共有処理を渡すためのデリゲート
+public delegate void SNSShareDelegate();
+
 public class SNSShare : MonoBehaviour
 {
 

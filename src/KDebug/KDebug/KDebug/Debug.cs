@@ -3,6 +3,20 @@ using System;
 using System.Collections;
 
 namespace Garvevik{
+
+	/// <summary>
+	/// 画面ログの種類
+	/// </summary>
+	public enum DebugLogType { Normal, Warning, Error }
+
+	/// <summary>
+	/// 画面ログ 1 行
+	/// </summary>
+	public class LogObj
+	{
+		public DebugLogType lv;
+		public string msg;
+	}
 	
 	/// <summary>
 	/// Debug.

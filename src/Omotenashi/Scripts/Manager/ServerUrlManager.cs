@@ -84,4 +84,19 @@ public class ServerUrlManager : SingletonBase<ServerUrlManager>
 	{
 		get{ return baseUrl + "/right"; }
 	}
+	//プロジェクトのページ(ツイートのリンク)
+	public static string ProjURL
+	{
+		get{ return baseUrl; }
+	}
+	//引き継ぎ記録URL
+	public static string GetSuccessionRecordURL()
+	{
+		return baseUrl + "/succession/record";
+	}
+	//引き継ぎ読み込みURL
+	public static string GetSuccessionReadURL()
+	{
+		return baseUrl + "/succession/read";
+	}
 }

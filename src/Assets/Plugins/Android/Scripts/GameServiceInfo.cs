@@ -6,7 +6,7 @@ public class GameServiceInfo
 	public string	_Name;
 	public string	_Id;
 
-	public	GameServiceInfo( string aStrName, string aStrId )
+	public	GameServiceInfo( string aStrId, string aStrName )
 	{
 		_Name	= aStrName;
 		_Id		= aStrId;

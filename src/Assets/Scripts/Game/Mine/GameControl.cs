@@ -705,7 +705,7 @@ public class GameControl : MonoBehaviour
 
         StartCoroutine(ReleaseLockForWaitToShowTweetBox(0.6f));
 
-        SNSShare.GetInstance().TwitterShareWithScreenshot(myMessage, ServerUrlMgr.ProjURL, "重力トンネル,サンプル工房");
+        SNSShare.GetInstance().TwitterShareWithScreenshot(myMessage, ServerUrlManager.ProjURL, "重力トンネル,サンプル工房");
     }
 
     private IEnumerator ReleaseLockForWaitToShowTweetBox(float sec) {

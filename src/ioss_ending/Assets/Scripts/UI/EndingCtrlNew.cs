@@ -1,5 +1,4 @@
 using UnityEngine;
-using CRIWARE;
 using Garvevik;
 
 public class EndingCtrlNew : MonoBehaviour

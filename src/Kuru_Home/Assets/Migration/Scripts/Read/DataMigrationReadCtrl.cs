@@ -2,6 +2,8 @@ using UnityEngine;
 using System.Collections;
 using Garvevik;
 using TalreDor;
+using Debug = UnityEngine.Debug;
+using KDebug = TalreDor.KDebug;
 
 public class DataMigrationReadCtrl : MonoBehaviour {
     #region member
@@ -79,7 +81,7 @@ public class DataMigrationReadCtrl : MonoBehaviour {
         form.AddField("relation_code", code);
         form.AddField("password", pass);
 
-        var www = new WWW(ServerUrlMgr.GetSuccessionReadURL(), form);
+        var www = new WWW(ServerUrlManager.GetSuccessionReadURL(), form);
 
         ////成功なら保存していたデータを上書きする
         yield return StartCoroutine(ResponseCheckForTimeOutWWW(www, TIME_OUT));

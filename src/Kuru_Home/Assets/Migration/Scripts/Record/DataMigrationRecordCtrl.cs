@@ -102,7 +102,7 @@ public class DataMigrationRecordCtrl : MonoBehaviour {
         //セーブデータ追加
         form.AddField("save_data", GameMgr.DataMgrIns().GetSaveDataJson());
 
-        var www = new WWW(ServerUrlMgr.GetSuccessionRecordURL(), form);
+        var www = new WWW(ServerUrlManager.GetSuccessionRecordURL(), form);
 
         yield return StartCoroutine(ResponseCheckForTimeOutWWW(www, TIME_OUT));
 
