@@ -15,7 +15,7 @@ public abstract class UITweener : MonoBehaviour
 	public bool ignoreTimeScale = true;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-	bool started;
+	bool begun;
 	float startTime, factor, amountPerDelta = 1000f;
 
 	float AmountPerDelta
@@ -30,7 +30,7 @@ public abstract class UITweener : MonoBehaviour
 	void Update()
 	{
 		float now = ignoreTimeScale ? Time.unscaledTime : Time.time;
-		if (!started) { started = true; startTime = now + delay; }
+		if (!begun) { begun = true; startTime = now + delay; }
 		if (now < startTime) return;
 		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 		amountPerDelta = AmountPerDelta;
@@ -69,7 +69,7 @@ public abstract class UITweener : MonoBehaviour
 
 	public void ResetToBeginning()
 	{
-		started = false;
+		begun = false;
 		factor = amountPerDelta < 0f ? 1f : 0f;
 		OnUpdate(factor);
 	}

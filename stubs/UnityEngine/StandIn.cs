@@ -35,6 +35,19 @@ namespace UnityEngine
 		/// <summary>組み立て中は Awake を止め、終わってから作った順に Awake / OnEnable を呼ぶ</summary>
 		public static void Build(Action builder) { World.Held(() => { builder(); return 0; }); }
 
+		/// <summary>パスでオブジェクトを探す(非アクティブも。"[n]" は n 番目の子)</summary>
+		public static GameObject Find(string path)
+		{
+			Transform t = null;
+			foreach (var part in path.Split('/'))
+			{
+				var pool = t == null ? World.objects.Where(g => g.transform.parent == null).Select(g => g.transform) : t.children;
+				t = part.StartsWith("[") && part.EndsWith("]") ? pool.ElementAtOrDefault(int.Parse(part.Trim('[', ']'))) : pool.FirstOrDefault(c => c.name == part);
+				if (t == null) return null;
+			}
+			return t.gameObject;
+		}
+
 		public static void Frame() { World.Frame(); AdvanceInput(); }
 		public static void Run(float seconds) { for (int i = 0, n = (int)Math.Round(seconds * 60f); i < n && !QuitAsked; i++) Frame(); }
 

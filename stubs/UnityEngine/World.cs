@@ -232,6 +232,7 @@ namespace UnityEngine
 			foreach (var go in objects.Where(g => g.transform.parent == null && !g.keep).ToList()) DestroyNow(go);
 			Application.loadedLevelName = level;
 			Action build;
+			StandIn.Print("LoadLevel: " + level);
 			if (StandIn.Scenes.TryGetValue(level, out build)) StandIn.Build(build);
 			else StandIn.Print("Scene \"" + level + "\" is empty (not registered)");
 		}
@@ -281,6 +282,7 @@ namespace UnityEngine
 			return Held(() =>
 			{
 				var copy = CloneTree(src, map);
+				copy.name += "(Clone)";
 				foreach (var pair in map.ToList())
 				{
 					var from = pair.Key as Component;
