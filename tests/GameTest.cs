@@ -29,8 +29,11 @@ public abstract class GameTest : IDisposable
 
 	public void Dispose()
 	{
+		var errors = StandIn.Errors.ToList();
 		StandIn.Reset();
 		try { Directory.Delete(dataPath, true); } catch (IOException) { }
+		// スクリプトの例外は Unity と同じく記録して続くが、テストでは失敗にする
+		Assert.Empty(errors.Select(e => e.ToString()));
 	}
 
 	protected static void SetStatic(Type type, string field, object value)
@@ -96,7 +99,8 @@ public abstract class GameTest : IDisposable
 	{
 		Boot();
 		Application.LoadLevel("stage" + index);
-		RunUntil(() => StandIn.Find("UIViewParent/ButtonStart") != null && Active("UIViewParent/ButtonStart"));
+		StandIn.Run(2f / 60f);
+		RunUntil(() => Active("UIViewParent/ButtonStart"));
 		Click("UIViewParent/ButtonStart");
 		Trigger("StartObject/GimmickBigCircle", "Player(Clone)");
 		RunUntil(() => Find("UIViewParent/ButtonPause").GetComponent<UIButton>().isEnabled);

@@ -30,8 +30,17 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
+			// 前の世界のオブジェクトは破棄されたものとして扱う (static に残った参照が == null になる)
+			foreach (var go in objects.Concat(StandIn.Prefabs.Values).ToList()) Forget(go);
 			objects.Clear(); destroyQueue.Clear(); invokes.Clear(); routines.Clear(); asyncLoads.Clear();
 			pendingLevel = null; building = null; hold = 0; cache.Clear();
+		}
+
+		static void Forget(GameObject go)
+		{
+			go.destroyed = true;
+			foreach (var c in go.components) c.destroyed = true;
+			foreach (var t in go.transform.children) Forget(t.gameObject);
 		}
 
 		internal static void Register(GameObject go)
