@@ -6,12 +6,10 @@ using UnityEngine;
 public class ButtonCtrl : MonoBehaviour
 {
 	private UIButton uiButton = null;
-	private BoxCollider collider = null;
 
 	void Awake()
 	{
 		uiButton = GetComponent<UIButton>();
-		collider = GetComponent<BoxCollider>();
 	}
 
 	public void Visible(bool myBool)
@@ -19,9 +17,9 @@ public class ButtonCtrl : MonoBehaviour
 		this.gameObject.SetActive(myBool);
 	}
 
+	// PopupErrorCtrl のように UIButton.enabled を直接戻す所もあるので、ボタンの enabled だけを切り替える
 	public void Enable(bool myBool)
 	{
 		uiButton.enabled = myBool;
-		collider.enabled = myBool;
 	}
 }
