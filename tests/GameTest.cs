@@ -33,7 +33,7 @@ public abstract class GameTest : IDisposable
 		StandIn.Reset();
 		try { Directory.Delete(dataPath, true); } catch (IOException) { }
 		// スクリプトの例外は Unity と同じく記録して続くが、テストでは失敗にする
-		Assert.Empty(errors.Select(e => e.ToString()));
+		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
 	protected static void SetStatic(Type type, string field, object value)

@@ -39,7 +39,8 @@ namespace UnityEngine
 		readonly int width, height;
 		readonly Color[] pixels;
 		public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
-		public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
+		// 範囲の外は繰り返し (Unity の既定の wrapMode)
+		public void SetPixel(int x, int y, Color color) { pixels[(int)Mathf.Repeat(y, height) * width + (int)Mathf.Repeat(x, width)] = color; }
 		public void Apply() { }
 
 		// 非圧縮の RGBA PNG を書き出す

@@ -58,9 +58,11 @@ namespace UnityEngine
 			var touch = new Touch { fingerId = fingerId, position = position, phase = phase };
 			if (i < 0) Input.touchList.Add(touch); else Input.touchList[i] = touch;
 		}
+		/// <summary>マウス: ボタンの状態が変わればその 1 フレームだけ Down / Up、同じなら移動だけ</summary>
 		public static void Mouse(int button, bool down, Vector2 position)
 		{
 			Input.mousePosition = position;
+			if (Input.mouseHeld[button] == down) return;
 			if (down) Input.mouseDown[button] = true; else Input.mouseUp[button] = true;
 			Input.mouseHeld[button] = down;
 		}

@@ -370,8 +370,10 @@ namespace UnityEngine
 			}
 			if (type.IsClass && type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type))
 			{
-				var copy = Activator.CreateInstance(v.GetType(), true);
-				CopyFields(v, copy, map, v.GetType());
+				var t = v.GetType();
+				var copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(t, true) : System.Runtime.Serialization.FormatterServices.GetUninitializedObject(t);
+				CopyFields(v, copy, map, t);
 				result = copy; return true;
 			}
 			return false;
