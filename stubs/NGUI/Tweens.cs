@@ -6,17 +6,14 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once }
 
 	public static UITweener current;
 	public Style style = Style.Once;
-	public float delay;
 	public float duration = 1f;
-	public bool ignoreTimeScale = true;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-	bool begun;
-	float startTime, factor, amountPerDelta = 1000f;
+	float factor, amountPerDelta = 1000f;
 
 	float AmountPerDelta
 	{
@@ -29,18 +26,9 @@ public abstract class UITweener : MonoBehaviour
 
 	void Update()
 	{
-		float now = ignoreTimeScale ? Time.unscaledTime : Time.time;
-		if (!begun) { begun = true; startTime = now + delay; }
-		if (now < startTime) return;
-		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+		// NGUI の既定 (ignoreTimeScale) と同じく、止まった時間でも進む
 		amountPerDelta = AmountPerDelta;
-		factor += amountPerDelta * delta;
-		if (style == Style.Loop) { if (factor > 1f) factor = Mathf.Repeat(factor, 1f); }
-		else if (style == Style.PingPong)
-		{
-			if (factor > 1f) { factor = 1f - (factor - 1f); amountPerDelta = -amountPerDelta; }
-			else if (factor < 0f) { factor = -factor; amountPerDelta = -amountPerDelta; }
-		}
+		factor += amountPerDelta * Time.unscaledDeltaTime;
 		if (style == Style.Once && (duration == 0f || factor > 1f || factor < 0f))
 		{
 			factor = Mathf.Clamp01(factor);
@@ -69,7 +57,6 @@ public abstract class UITweener : MonoBehaviour
 
 	public void ResetToBeginning()
 	{
-		begun = false;
 		factor = amountPerDelta < 0f ? 1f : 0f;
 		OnUpdate(factor);
 	}

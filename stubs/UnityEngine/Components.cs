@@ -123,8 +123,7 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		public bool isPlaying { get; private set; }
-		public bool Play() { isPlaying = true; return true; }
+		public bool Play() { return true; }
 	}
 
 	public class Collider : Component
@@ -150,8 +149,8 @@ namespace UnityEngine
 		public Vector2 velocity;
 		public float angularVelocity;
 		public bool isKinematic;
-		public float mass = 1f;
-		public void AddForce(Vector2 force) { velocity += force * (Time.fixedDeltaTime / mass); }
+		// 質量 1 の物体に 1 回の FixedUpdate の間かかる力
+		public void AddForce(Vector2 force) { velocity += force * Time.fixedDeltaTime; }
 	}
 
 	public struct ContactPoint2D

@@ -305,7 +305,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
 		{
-			var go = new GameObject(src.name) { tag = src.tag, layer = src.layer, active = src.active };
+			var go = new GameObject(src.name) { tag = src.tag, active = src.active };
 			map[src] = go;
 			if (src.transform is RectTransform) go.AddComponent<RectTransform>();
 			map[src.transform] = go.transform;
