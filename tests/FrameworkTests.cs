@@ -8,19 +8,6 @@ using Xunit;
 
 public class FrameworkTests : GameTest
 {
-	static T Make<T>(string name, Action<T> inspector = null, params Type[] more) where T : MonoBehaviour
-	{
-		T made = null;
-		StandIn.Build(() =>
-		{
-			made = new GameObject(name, more).AddComponent<T>();
-			if (inspector != null) inspector(made);
-		});
-		return made;
-	}
-
-	static void Set(object target, string field, object value) { Scenes.Set(target, field, value); }
-
 	// ---- J17 デバッグパネル ----
 	static DebugPanel DebugPanel()
 	{

@@ -79,6 +79,20 @@ public abstract class GameTest : IDisposable
 		Assert.True(condition(), "timed out");
 	}
 
+	/// <summary>シーンにあるように組み立てる: inspector でインスペクタの値を入れてから Awake</summary>
+	protected static T Make<T>(string name, Action<T> inspector = null, params Type[] more) where T : MonoBehaviour
+	{
+		T made = null;
+		StandIn.Build(() =>
+		{
+			made = new GameObject(name, more).AddComponent<T>();
+			if (inspector != null) inspector(made);
+		});
+		return made;
+	}
+
+	protected static void Set(object target, string field, object value) { Scenes.Set(target, field, value); }
+
 	protected static GameObject PlayerObject { get { return GameMgr.ObjectMgrIns().player; } }
 	protected static GameObject CameraAndBG { get { return GameMgr.ObjectMgrIns().cameraAndBG; } }
 	protected static AudioSource[] Sources { get { return StandIn.Find("SoundMgr").GetComponents<AudioSource>(); } }

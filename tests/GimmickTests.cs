@@ -5,20 +5,6 @@ using Xunit;
 /// <summary>J15: ステージの仕掛け。ステージに置かれるように、遊んでいるステージの中に組み立てる</summary>
 public class GimmickTests : GameTest
 {
-	static T Make<T>(string name, Action<T> inspector, params Type[] more) where T : MonoBehaviour
-	{
-		T gimmick = null;
-		StandIn.Build(() =>
-		{
-			var go = new GameObject(name, more);
-			gimmick = go.AddComponent<T>();
-			inspector(gimmick);
-		});
-		return gimmick;
-	}
-
-	static void Set(object target, string field, object value) { Scenes.Set(target, field, value); }
-
 	static void Near(float expected, float actual, float tolerance = 0.1f)
 	{
 		Assert.True(Math.Abs(expected - actual) <= tolerance, "expected " + expected + " got " + actual);
