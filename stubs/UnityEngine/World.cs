@@ -186,11 +186,11 @@ namespace UnityEngine
 		}
 
 		// ---- フレーム ----
-		static IEnumerable<MonoBehaviour> Running()
+		static List<MonoBehaviour> Behaviours()
 		{
-			return objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.components.ToArray()).OfType<MonoBehaviour>()
-				.Where(m => m.started).ToList();
+			return objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.components.ToArray()).OfType<MonoBehaviour>().ToList();
 		}
+		static IEnumerable<MonoBehaviour> Running() { return Behaviours().Where(m => m.started).ToList(); }
 		static void Call(IEnumerable<MonoBehaviour> list, string name)
 		{
 			foreach (var m in list) if (!m.destroyed && m.enabled && m.gameObject.activeInHierarchy) Send(m, name);
@@ -210,7 +210,7 @@ namespace UnityEngine
 				Call(Running(), "FixedUpdate");
 				Resume(r => r.wait is WaitForFixedUpdate);
 			}
-			foreach (var m in objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.components.ToArray()).OfType<MonoBehaviour>().ToList())
+			foreach (var m in Behaviours())
 			{
 				if (m.started || !m.awoken || m.destroyed || !m.enabled || !m.gameObject.activeInHierarchy) continue;
 				m.started = true;
