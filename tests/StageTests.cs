@@ -130,6 +130,23 @@ public class StageTests : GameTest
 		Assert.Equal(0.1f, sparks.startSize);
 	}
 
+	// SoundMgr: 設定で切った BGM と SE はステージでも鳴らない
+	[Fact]
+	public void SwitchedOffSoundsStaySilentInPlay()
+	{
+		SaveProgress(1);
+		var data = new DataMgr();
+		data.LoadFromLocal();
+		data.RenewSaveData(data.GetSaveDataJson().Replace("\"items\":{}", "\"items\":{\"USE_BGM\":\"0\",\"USE_SE\":\"0\"}"));
+		StartStage(1);
+		Assert.False(Bgm.isPlaying);
+		Find("UIViewParent/TouchPanel").SendMessage("OnPress", true);
+		StandIn.Touch(TouchPhase.Began, new Vector2(700f, 512f));
+		StandIn.Run(0.1f);
+		Assert.True(GameMgr.ObjectMgrIns().tapEffect.GetComponent<SpriteRenderer>().enabled);
+		Assert.False(Se(SoundMgr.SE_TYPE.GRAVITY).isPlaying);
+	}
+
 	// J8
 	[Fact]
 	public void TouchingAStarCountsItAndLightsASlot()
@@ -317,7 +334,11 @@ public class StageTests : GameTest
 
 		Click("UIViewParent/ResultView/ButtonEnding");
 		Assert.False(Button("UIViewParent/ResultView/ButtonRetry").enabled);
-		StandIn.Run(1.5f);
+		StandIn.Run(0.5f);
+		Assert.True(Bgm.isPlaying && Bgm.volume < 0.6f && Bgm.volume > 0.4f);   // BGM は 1 秒で消える
+		StandIn.Run(1f);
+		Assert.False(Bgm.isPlaying);
+		Assert.Equal(1f, Bgm.volume);
 		Assert.Equal("stage20", Application.loadedLevelName);
 		RunUntil(() => Application.loadedLevelName == "EndingNew", 3f);
 	}
