@@ -128,7 +128,7 @@ namespace UnityEngine
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			components.Add(c);
-			if (!World.Holding && activeInHierarchy && !asset) World.Wake(this, false);
+			if (activeInHierarchy && !asset) World.Wake(this, false);
 			return c;
 		}
 

@@ -26,7 +26,6 @@ namespace UnityEngine
 			public Coroutine handle = new Coroutine();
 		}
 
-		internal static bool Holding { get { return hold > 0; } }
 
 		internal static void Reset()
 		{
