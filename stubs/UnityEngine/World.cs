@@ -26,7 +26,6 @@ namespace UnityEngine
 			public Coroutine handle = new Coroutine();
 		}
 
-
 		internal static void Reset()
 		{
 			// 前の世界のオブジェクトは破棄されたものとして扱う (static に残った参照が == null になる)
