@@ -83,9 +83,10 @@ namespace UnityEngine
 	{
 		public static int targetFrameRate { get; set; }
 		public static bool isPlaying { get { return !StandIn.EditMode; } }
-		public static bool isEditor { get { return true; } }
+		public static bool isEditor { get { return StandIn.InEditor; } }
 		public static string loadedLevelName { get; internal set; } = "";
-		public static string persistentDataPath { get { return StandIn.persistentDataPath; } }
+		// Unity ではこのフォルダは常にある
+		public static string persistentDataPath { get { return Directory.CreateDirectory(StandIn.persistentDataPath).FullName; } }
 
 		public static void LoadLevel(string name) { World.pendingLevel = name; }
 		public static AsyncOperation LoadLevelAsync(string name)
@@ -191,7 +192,6 @@ namespace UnityEngine
 		public static void DeleteAll() { Values.Clear(); }
 		public static void Save()
 		{
-			Directory.CreateDirectory(Application.persistentDataPath);
 			File.WriteAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), Newtonsoft.Json.JsonConvert.SerializeObject(Values));
 		}
 	}

@@ -25,6 +25,8 @@ namespace UnityEngine
 
 		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "gravity-tunnel");
 		public static bool EditMode;
+		/// <summary>エディタで再生中 (false なら端末の処理が走る)</summary>
+		public static bool InEditor = true;
 		public static bool SignInAllowed = true;
 		internal static bool signedIn;
 		public static Action<string> Output = Console.WriteLine;
@@ -95,7 +97,7 @@ namespace UnityEngine
 			World.Reset();
 			Scenes.Clear(); Prefabs.Clear();
 			OpenedUrls.Clear(); AndroidCalls.Clear(); Achievements.Clear(); Scores.Clear(); Logs.Clear(); Errors.Clear();
-			QuitAsked = false; EditMode = false; SignInAllowed = true; signedIn = false;
+			QuitAsked = false; EditMode = false; InEditor = true; SignInAllowed = true; signedIn = false;
 			Input.touchList.Clear(); Input.keysDown.Clear(); Input.mousePosition = Vector3.zero;
 			Array.Clear(Input.mouseHeld, 0, 3); Array.Clear(Input.mouseDown, 0, 3); Array.Clear(Input.mouseUp, 0, 3);
 			GUI.clicked.Clear();
