@@ -54,10 +54,14 @@ public static class Player
 		if (collider == null || collider.enabled) go.SendMessage("OnClick");
 	}
 
-	/// <summary>物理の接触: other のコライダーが go のトリガーに入ってきた</summary>
+	/// <summary>物理の接触: other のコライダーが go のトリガーに入ってきた (無効なコライダーや非アクティブには届かない)</summary>
 	public static void Trigger(GameObject go, GameObject other)
 	{
-		go.SendMessage("OnTriggerEnter2D", other.GetComponent<Collider2D>());
+		var collider = other.GetComponent<Collider2D>();
+		if (collider == null) throw new ArgumentException(other.name + " has no Collider2D");
+		var trigger = go.GetComponent<Collider2D>();
+		if ((trigger == null || trigger.enabled) && collider.enabled && go.activeInHierarchy && other.activeInHierarchy)
+			go.SendMessage("OnTriggerEnter2D", collider);
 	}
 
 	static void Execute(string[] w)

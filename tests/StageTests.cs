@@ -25,7 +25,8 @@ public class StageTests : GameTest
 
 		Click("UIViewParent/ButtonStart");
 		Assert.True(PlayerObject.activeSelf);
-		Assert.Equal(new Vector3(0f, 2f, 0f), PlayerObject.transform.position);
+		Assert.Equal(0f, PlayerObject.transform.position.x);
+		Assert.Equal(2f, PlayerObject.transform.position.y, 1);   // スタートの円の 2 上に出て、落ち始める
 		Assert.False(Button("UIViewParent/ButtonPause").isEnabled);
 
 		Trigger("StartObject/GimmickBigCircle", "Player(Clone)");
@@ -36,9 +37,11 @@ public class StageTests : GameTest
 		Assert.True(Find("Player(Clone)").activeSelf);
 		Assert.True(CameraAndBG.transform.Find("DeadLineLaser/Laser").gameObject.activeSelf);
 
-		// カメラは下へ進み、壁も付いてきてテクスチャがずれる
-		float y = CameraAndBG.transform.position.y;
+		// ドロイドは落ち、カメラは下へ進んで追いかけ、壁も付いてきてテクスチャがずれる
+		float y = CameraAndBG.transform.position.y, fallen = PlayerObject.transform.position.y;
 		StandIn.Run(1f);
+		Assert.True(PlayerObject.transform.position.y < fallen - 5f);
+		Assert.Equal(PlayerObject.transform.position.y + 2f, CameraAndBG.transform.position.y, 3);
 		Assert.True(CameraAndBG.transform.position.y < y - 0.9f);
 		var walls = GameMgr.ObjectMgrIns().sideWalls;
 		Assert.Equal(CameraAndBG.transform.localPosition.y, walls.transform.localPosition.y);
@@ -58,6 +61,7 @@ public class StageTests : GameTest
 	{
 		StartStage(1);
 		var cam = CameraAndBG.GetComponent<CameraControl>();
+		PlayerObject.rigidbody2D.isKinematic = true;   // 落ちないように止めておく
 		PlayerObject.transform.position = new Vector3(0f, CameraAndBG.transform.position.y - 10f, 0f);
 		StandIn.Frame();
 		Assert.Equal(PlayerObject.transform.position.y + 2f, CameraAndBG.transform.position.y, 3);
@@ -160,9 +164,10 @@ public class StageTests : GameTest
 		Assert.False(Find("PointItem2").GetComponent<BoxCollider2D>().enabled);
 		Assert.True(Find("PointItem2").GetComponent<Animator>().enabled);
 
-		Find("PointItem2").SendMessage("OnAnimationFinish");
-		StandIn.Frame();
-		Assert.Null(StandIn.Find("PointItem2"));
+		Trigger("PointItem2", "Player(Clone)");   // 無効になったコライダーにはもう当たらない
+		Assert.Equal(1, Ui.point);
+
+		RunUntil(() => StandIn.Find("PointItem2") == null, 1f);   // アニメーションの最後で消える
 	}
 
 	// J9
@@ -184,8 +189,8 @@ public class StageTests : GameTest
 		float y = CameraAndBG.transform.position.y;
 		StandIn.Run(0.5f);
 		Assert.Equal(y, CameraAndBG.transform.position.y);
-		explosion.SendMessage("OnAnimationFinish");
-		Assert.False(explosion.activeSelf);
+		Assert.True(explosion.activeSelf);
+		RunUntil(() => !explosion.activeSelf, 1f);   // 爆発のアニメーションが終わると消える
 
 		var control = Find("GameControl");
 		Click("UIViewParent/GameOverView/ButtonRetry");
@@ -249,6 +254,7 @@ public class StageTests : GameTest
 
 	static void StartStageAgain()
 	{
+		StandIn.Frame();   // 読み込んだシーンの Start
 		RunUntil(() => Active("UIViewParent/ButtonStart"));
 		Click("UIViewParent/ButtonStart");
 		Trigger("StartObject/GimmickBigCircle", "Player(Clone)");

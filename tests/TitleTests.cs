@@ -60,8 +60,7 @@ public class TitleTests : GameTest
 		StandIn.Run(1.5f);
 		Assert.True(stage[3].GetComponent<UIButton>().isEnabled);
 		Assert.False(stage[4].GetComponent<UIButton>().isEnabled);
-		Assert.True(stage[3].Find("Circle").gameObject.activeSelf);
-		Assert.False(stage[2].Find("Circle").gameObject.activeSelf);
+		Assert.Equal(new[] { 3 }, Enumerable.Range(0, 21).Where(i => stage[i].Find("Circle").gameObject.activeSelf));
 	}
 
 	// J2, J19: 壊れたセーブ -> 初期化してダイアログ

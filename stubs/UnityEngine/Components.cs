@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (renderers, assets, camera, particles, animation, physics, audio).
-// This is not Unity: rendering, physics simulation and audio output are not rebuilt; these are plain holders of the values the scripts set.
+// This is not Unity: rendering, collisions and audio output are not rebuilt; these are plain holders of the values the scripts set,
+// but for a body's motion under gravity and an Animator's clip end event.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -119,7 +120,20 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; }
 	}
 
-	public class Animator : Behaviour { }
+	/// <summary>クリップは描かない。ホストが入れた長さだけ再生したら、クリップの最後のアニメーションイベントを送る (有効になるたび初めから)</summary>
+	public class Animator : Behaviour
+	{
+		public float clipLength;
+		public string clipEndEvent;
+		internal float played;
+
+		internal void Advance()
+		{
+			if (clipEndEvent == null || played > clipLength) return;
+			played += Time.deltaTime;
+			if (played > clipLength) gameObject.SendMessage(clipEndEvent);
+		}
+	}
 
 	public class Animation : Behaviour
 	{
@@ -151,6 +165,15 @@ namespace UnityEngine
 		public bool isKinematic;
 		// 質量 1 の物体に 1 回の FixedUpdate の間かかる力
 		public void AddForce(Vector2 force) { velocity += force * Time.fixedDeltaTime; }
+
+		// 物理の 1 ステップ: 重力 (Physics2D.gravity × gravityScale 1) で速度が変わり、速度と角速度で動く。衝突は解かない
+		internal void Step()
+		{
+			if (isKinematic) return;
+			velocity += new Vector2(0f, -9.81f) * Time.fixedDeltaTime;
+			transform.position += (Vector3)(velocity * Time.fixedDeltaTime);
+			transform.Rotate(Vector3.forward, angularVelocity * Time.fixedDeltaTime);
+		}
 	}
 
 	public struct ContactPoint2D

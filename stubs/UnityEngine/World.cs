@@ -78,6 +78,7 @@ namespace UnityEngine
 		{
 			if (b.enableSent == on) return;
 			b.enableSent = on;
+			if (b is Animator) ((Animator)b).played = 0f;
 			if (b is MonoBehaviour) Send(b, on ? "OnEnable" : "OnDisable");
 		}
 
@@ -206,6 +207,7 @@ namespace UnityEngine
 			if (Time.timeScale > 0f)
 			{
 				Call(Running(), "FixedUpdate");
+				foreach (Rigidbody2D body in AllComponents(typeof(Rigidbody2D))) body.Step();
 				Resume(r => r.wait is WaitForFixedUpdate);
 			}
 			foreach (var m in Behaviours())
@@ -218,6 +220,7 @@ namespace UnityEngine
 			Resume(Ordinary);
 			foreach (var t in invokes.ToArray())
 				if (t.at <= Time.time && invokes.Remove(t) && !t.owner.destroyed) Send(t.owner, t.name);
+			foreach (Animator animator in AllComponents(typeof(Animator))) if (animator.enabled) animator.Advance();
 			Call(Running(), "LateUpdate");
 			Call(Running(), "OnGUI");
 			Resume(r => r.wait is WaitForEndOfFrame);
