@@ -78,6 +78,7 @@ public static class Player
 				break;
 			case "key": StandIn.Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); break;
 			case "trigger": Trigger(Find(w[1]), Find(w[2])); break;
+			case "input": Find(w[1]).GetComponent<UIInput>().value = string.Join(" ", w.Skip(2)); break;
 			case "gui": StandIn.ClickGui(string.Join(" ", w.Skip(1))); break;
 			case "show": Console.WriteLine(Show(Find(w[1]))); return;
 			default: throw new ArgumentException("unknown command " + w[0]);

@@ -52,46 +52,23 @@ public class DataTests : GameTest
 		Assert.Equal(new DataMgr().GetSaveDataJson(), SaveDataManager.GetString("SAVE_DATA", ""));
 	}
 
-	// ---- J18 引き継ぎ ----
-	static GameObject Root { get { return Find("UIRoot"); } }
-	int closed;
-
-	void BuildMigration()
+	// ---- J18 引き継ぎ: タイトルのメニューボタンから Menu シーンへ ----
+	static void OpenMenu()
 	{
-		StandIn.Build(() =>
-		{
-			var root = new GameObject("UIRoot");
-			root.tag = "UIRoot";
-			var error = Scenes.Popup<PopupErrorCtrl>(root, "PopupError");
-			Scenes.Label<UILabel>(error.gameObject, "Label");
-			Scenes.Label<UILabel>(error.gameObject, "LabelContext");
-			Scenes.Button(error.gameObject, "ButtonClose");
-
-			var record = Scenes.Child(root, "Record", typeof(DataMigrationRecordCtrl));
-			var caution = Scenes.Popup<PopupMigrationRecordCaution>(record, "PopupCaution");
-			Scenes.Button(caution.gameObject, "ButtonYes", caution, "OnClickRecordYes");
-			Scenes.Button(caution.gameObject, "ButtonReturn", caution, "OnReturnClick");
-			var result = Scenes.Popup<PopupMigrationResult>(record, "PopupResult");
-			Scenes.Label<UILabel>(result.gameObject, "LabelCode");
-			Scenes.Label<UILabel>(result.gameObject, "LabelPass");
-			Scenes.Button(result.gameObject, "ButtonYes", result, "OnYesClick");
-
-			var read = Scenes.Child(root, "Read", typeof(DataMigrationReadCtrl));
-			var exe = Scenes.Popup<PopupMigrationExe>(read, "PopupExe");
-			Scenes.Child(exe.gameObject, "InputCode", typeof(UIInput));
-			Scenes.Child(exe.gameObject, "InputPass", typeof(UIInput));
-			Scenes.Button(exe.gameObject, "ButtonYes", exe, "OnClickExeYes");
-			Scenes.Button(exe.gameObject, "ButtonReturn", exe, "OnClickExeReturn");
-		});
+		Boot();
+		StandIn.Run(3f);
+		Click("Title/TitleTop/ButtonMenu");
 		StandIn.Frame();
-		Find("UIRoot/Record").GetComponent<DataMigrationRecordCtrl>().recordCloseEvent = () => closed++;
-		Find("UIRoot/Read").GetComponent<DataMigrationReadCtrl>().readCloseEvent = () => closed++;
+		Assert.Equal("Menu", Application.loadedLevelName);
+		Assert.False(Find("UIRoot/Record").activeSelf);
 	}
+
+	static bool MenuUsable { get { return Find("UIRoot/ButtonRecord").GetComponent<UIButton>().isEnabled; } }
 
 	static void Record()
 	{
-		Find("UIRoot/Record").SetActive(true);
-		Find("UIRoot/Record").GetComponent<DataMigrationRecordCtrl>().OpenRecordPopup();
+		Click("UIRoot/ButtonRecord");
+		Assert.False(MenuUsable);
 		StandIn.Run(0.3f);
 		Click("UIRoot/Record/PopupCaution/ButtonYes");
 		Assert.True(GameMgr.ObjectMgrIns().loading.activeSelf);
@@ -102,8 +79,7 @@ public class DataTests : GameTest
 
 	static void Read(string code, string pass)
 	{
-		Find("UIRoot/Read").SetActive(true);
-		Find("UIRoot/Read").GetComponent<DataMigrationReadCtrl>().OpenReadPopup();
+		Click("UIRoot/ButtonRead");
 		StandIn.Run(0.3f);
 		Find("UIRoot/Read/PopupExe/InputCode").GetComponent<UIInput>().value = code;
 		Find("UIRoot/Read/PopupExe/InputPass").GetComponent<UIInput>().value = pass;
@@ -120,8 +96,7 @@ public class DataTests : GameTest
 	public void RecordThenReadIntoAnotherSaveGivesTheFirstSaveBack()
 	{
 		SaveProgress(4, 3, 1, 2);
-		Boot();
-		BuildMigration();
+		OpenMenu();
 		var first = GameMgr.DataMgrIns().GetSaveDataJson();
 
 		Record();
@@ -133,7 +108,7 @@ public class DataTests : GameTest
 		Click("UIRoot/Record/PopupResult/ButtonYes");
 		StandIn.Run(0.3f);
 		Assert.False(Find("UIRoot/Record").activeSelf);
-		Assert.Equal(1, closed);
+		Assert.True(MenuUsable);
 
 		// 別のセーブ (初期状態) に読み込む
 		SaveDataManager.DeleteKey("SAVE_DATA");
@@ -146,32 +121,39 @@ public class DataTests : GameTest
 		Assert.Equal(first, SaveDataManager.GetString("SAVE_DATA", ""));
 		Assert.Equal(4, GameMgr.DataMgrIns().stageDataList.Count(s => s.isOpen) - 1);
 
+		Assert.False(MenuUsable);
 		Click("UIRoot/PopupError/ButtonClose");
 		StandIn.Run(0.3f);
-		Assert.Equal(2, closed);
+		Assert.True(MenuUsable);
+
+		// 戻るキーでタイトルへ
+		Key(KeyCode.Escape);
+		Assert.Equal("Title", Application.loadedLevelName);
 	}
 
 	// J18: パスワード違いはサーバーの文言、戻るで閉じれば通信しない
 	[Fact]
 	public void AWrongPasswordShowsTheServersMessage()
 	{
-		Boot();
-		BuildMigration();
+		OpenMenu();
 		Record();
 		var code = Find("UIRoot/Record/PopupResult/LabelCode").GetComponent<UILabel>().text;
+		Click("UIRoot/Record/PopupResult/ButtonYes");
+		StandIn.Run(0.3f);
 
 		Read(code, "wrong");
 		Assert.Equal("エラー", ErrorText("Label"));
 		Assert.Equal(SuccessionServer.WrongCodeMessage, ErrorText("LabelContext"));
 
-		Find("UIRoot/Read").SetActive(true);
-		Find("UIRoot/Read").GetComponent<DataMigrationReadCtrl>().OpenReadPopup();
+		Click("UIRoot/PopupError/ButtonClose");
+		StandIn.Run(0.3f);
+		Click("UIRoot/ButtonRead");
 		StandIn.Run(0.3f);
 		Click("UIRoot/Read/PopupExe/ButtonReturn");
 		StandIn.Run(0.3f);
 		Assert.False(Find("UIRoot/Read").activeSelf);
 		Assert.False(GameMgr.ObjectMgrIns().loading.activeSelf);
-		Assert.Equal(1, closed);
+		Assert.True(MenuUsable);
 	}
 
 	static int ClosedPort()
@@ -187,8 +169,7 @@ public class DataTests : GameTest
 	[Fact]
 	public void WithNoServerTheConnectionErrorIsShown()
 	{
-		Boot();
-		BuildMigration();
+		OpenMenu();
 		ServerUrlManager.instance._UrlDevelopment = "http://127.0.0.1:" + ClosedPort() + "/";
 		Record();
 		Assert.True(Find("UIRoot/PopupError").GetComponent<PopupErrorCtrl>().isOpen);
@@ -196,7 +177,7 @@ public class DataTests : GameTest
 		Assert.False(Find("UIRoot/Record/PopupResult").activeSelf);
 		Click("UIRoot/PopupError/ButtonClose");
 		StandIn.Run(0.3f);
-		Assert.Equal(1, closed);
+		Assert.True(MenuUsable);
 	}
 
 	// J19

@@ -17,7 +17,8 @@ public class SuccessionServer : IDisposable
 
 	readonly HttpListener listener = new HttpListener();
 	readonly Dictionary<string, KeyValuePair<string, string>> records = new Dictionary<string, KeyValuePair<string, string>>();
-	readonly Random random = new Random();
+	// いつも同じ順の乱数: 起動ごとに同じコードとパスワードになる (README の例がそのまま打ち込める)
+	readonly Random random = new Random(1);
 
 	/// <summary>待ち受けている URL (http://127.0.0.1:port/)</summary>
 	public string Url { get; private set; }
