@@ -23,6 +23,8 @@ public class GameServiceIdManager : SingletonBase<GameServiceIdManager> {
 	private string _StrAndroidLeaderBoardIdTextLast;
 	private string _StrIOSAchievmentIdTextLast;
 	private string _StrIOSLeaderBoardIdTextLast;
+	private string _StrEditorAchievmentIdTextLast;
+	private string _StrEditorLeaderBoardIdTextLast;
 
 	public bool _ForceUpdateEnum;
 
@@ -325,7 +327,7 @@ public class GameServiceIdManager : SingletonBase<GameServiceIdManager> {
 			}
 		}
 		
-		if (_StrIOSAchievmentIdTextLast != _IOSAchievmentIdText.text  || _ForceUpdateEnum)
+		if (_StrEditorAchievmentIdTextLast != _IOSAchievmentIdText.text  || _ForceUpdateEnum)
 		{
 			EnumFunc.WriteEnum(path + "EditorAchievmentEnum.cs", "AchievmentEnum", StrEnumNameList.ToArray());
 			string StrAchievmentEnumText = File.ReadAllText(path + "EditorAchievmentEnum.cs");
@@ -340,10 +342,10 @@ public class GameServiceIdManager : SingletonBase<GameServiceIdManager> {
 			File.WriteAllText(path + "EditorAchievmentEnum.cs",  StrResult, new System.Text.UTF8Encoding(true));
 
 			DebugManager.Log("EditorAchievmentEnum write success");
-			_StrIOSAchievmentIdTextLast = _IOSAchievmentIdText.text;
+			_StrEditorAchievmentIdTextLast = _IOSAchievmentIdText.text;
 		}
 
-		if (_StrIOSLeaderBoardIdTextLast != _IOSLeaderBoardIdText.text  || _ForceUpdateEnum)
+		if (_StrEditorLeaderBoardIdTextLast != _IOSLeaderBoardIdText.text  || _ForceUpdateEnum)
 		{
 			EnumFunc.WriteEnum(path + "EditorLeaderBoardEnum.cs", "LeaderBoardEnum", StrLeaderBoardEnumNameList.ToArray());
 			string StrLeaderBoardEnumText = File.ReadAllText(path + "EditorLeaderBoardEnum.cs");
@@ -358,7 +360,7 @@ public class GameServiceIdManager : SingletonBase<GameServiceIdManager> {
 			File.WriteAllText(path + "EditorLeaderBoardEnum.cs",  StrResult, new System.Text.UTF8Encoding(true));
 
 			DebugManager.Log("EditorLeaderBoardEnum write success");
-			_StrIOSLeaderBoardIdTextLast = _IOSLeaderBoardIdText.text;
+			_StrEditorLeaderBoardIdTextLast = _IOSLeaderBoardIdText.text;
 		}
 	}
 

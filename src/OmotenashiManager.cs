@@ -288,7 +288,7 @@ public class OmotenashiManager : SingletonBase<OmotenashiManager> {
 				ShowPopUp (1);
 				break;
 			case AdType.ICON:
-				ShowPopUp (1);
+				ShowIcon (1);
 				break;
 			default:
 				ShowBanner (id);

@@ -178,6 +178,11 @@ public class DataTests : GameTest
 		Click("UIRoot/PopupError/ButtonClose");
 		StandIn.Run(0.3f);
 		Assert.True(MenuUsable);
+
+		// ステージングでは URL もプロジェクト名も本番のもの
+		ServerUrlManager.instance._DevProjectName = "tunnel-dev";
+		ServerUrlManager.instance.staging = true;
+		Assert.StartsWith("http://stg.tunnel.gamestudio.tunnel/tunnel/tool/signup?api=tunnel&", ServerUrlManager.SignUpUrl);
 	}
 
 	// J19
@@ -271,6 +276,8 @@ public class DataTests : GameTest
 			Assert.Equal("メンテナンス中", err.message);
 			Assert.True(err.url_flg);
 		}
+		using (var server = new OneAnswer(body => ""))   // 空の答えもエラー
+			Assert.IsType<GarvevikWWWERROR>(Assert.Single(Ask(server.Url + "/")));
 		var refused = Assert.IsType<GarvevikWWWERROR>(Assert.Single(Ask("http://127.0.0.1:" + ClosedPort() + "/api")));
 		Assert.Equal("インターネットに\n接続できませんでした。", refused.message);
 	}
@@ -319,7 +326,7 @@ public class DataTests : GameTest
 
 	// J22
 	[Fact]
-	public void DecryptOfEncryptGivesTheTextBackWithItsZeroPadding()
+	public void DecryptOfEncryptGivesTheTextBack()
 	{
 		StandIn.Build(() => new GameObject("EncryptManager", typeof(EncryptManager)).GetComponent<EncryptManager>()._Password = "tunnel-salt");
 		var secret = EncryptManager.Encrypt("重力トンネル 21 stages");
@@ -327,6 +334,7 @@ public class DataTests : GameTest
 		var text = EncryptManager.Decrypt(secret);
 		Assert.StartsWith("重力トンネル 21 stages", text);
 		Assert.Equal("重力トンネル 21 stages", text.TrimEnd('\0'));
+		Assert.Equal("重力トンネル 21 stages", text);   // ゼロ埋めは残さない
 		Assert.Equal(0, (Convert.FromBase64String(secret).Length) % 32);
 	}
 }

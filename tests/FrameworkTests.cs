@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using SNSConnect;
@@ -168,6 +169,8 @@ public class FrameworkTests : GameTest
 		Assert.Contains(StandIn.AndroidCalls, c => c.EndsWith(", ICON, TOP_LEFT, 1, 1)"));
 		omote.HideAd();
 		Assert.Equal(2, StandIn.AndroidCalls.Count(c => c == sdk + "removeAd(0)"));
+		omote.ShowAd(OmotenashiManager.AdType.ICON, 2);
+		Assert.Contains(StandIn.AndroidCalls, c => c.EndsWith(", ICON, BOTTOM_RIGHT, 1, 1)"));
 
 		StandIn.AndroidCalls.Clear();
 		StandIn.Pause(false);
@@ -180,8 +183,10 @@ public class FrameworkTests : GameTest
 	{
 		SNSConnector.Init();
 		var sns = new GameObject("SNS").AddComponent<SNSConnector>();
-		sns.Post(SNSConnector.SNSType.Twitter, "重力 #tunnel", null);
+		var results = new List<string>();
+		sns.Post(SNSConnector.SNSType.Twitter, "重力 #tunnel", null, r => results.Add("login " + r), (r, m) => results.Add("post " + r));
 		Assert.Equal(new[] { "http://twitter.com/intent/tweet?text=" + WWW.EscapeURL("重力 #tunnel") }, StandIn.OpenedUrls);
+		Assert.Equal(new[] { "login Success", "post Success" }, results);
 
 		sns.Post(SNSConnector.SNSType.LINE, "hello", null);
 		Assert.Contains("android.content.Intent.setPackage(jp.naver.line.android)", StandIn.AndroidCalls);
@@ -262,6 +267,8 @@ public class FrameworkTests : GameTest
 			{
 				m._AndroidAchievmentIdText = Resources.Load<TextAsset>("GameServiceIds/AndroidAchievments");
 				m._AndroidLeaderBoardIdText = Resources.Load<TextAsset>("GameServiceIds/AndroidLeaderBoards");
+				m._IOSAchievmentIdText = m._AndroidAchievmentIdText;
+				m._IOSLeaderBoardIdText = m._AndroidLeaderBoardIdText;
 				m._AutoName = true;
 			});
 			StandIn.Frame();
@@ -269,6 +276,12 @@ public class FrameworkTests : GameTest
 			var shipped = Path.Combine(cwd, "../../../../src/Assets/GarvevikFramework/Scripts/");
 			foreach (var file in new[] { "AndroidAchievmentEnum.cs", "AndroidLeaderBoardEnum.cs" })
 				Assert.Equal(File.ReadAllBytes(shipped + file), File.ReadAllBytes(Path.Combine(dir, "Assets/GarvevikFramework/Scripts", file)));
+			// iOS の ID からはエディタ用の列挙型も作る
+			foreach (var file in new[] { "IOSAchievmentEnum.cs", "EditorAchievmentEnum.cs", "EditorLeaderBoardEnum.cs" })
+				Assert.True(File.Exists(Path.Combine(dir, "Assets/GarvevikFramework/Scripts", file)), file);
+			// 列挙型の名前も識別子にする
+			EnumFunc.WriteEnum(Path.Combine(dir, "HeroStatus.cs"), "hero.status.enum", new[] { "hp max" });
+			Assert.StartsWith("public enum hero_status_enum\n{\n\te_0_hp_max,", File.ReadAllText(Path.Combine(dir, "HeroStatus.cs")));
 
 			// 遊ぶときはシーンに保存された一覧から
 			StandIn.EditMode = false;

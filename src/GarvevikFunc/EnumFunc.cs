@@ -25,7 +25,7 @@ public static class EnumFunc{
 		tStrEnumBody += ",";
 		tStrEnumBody += "\n";
 
-		tStrFile = "public enum " + aEnumName +"\n{\n" + tStrEnumBody + "}";
+		tStrFile = "public enum " + StringFunc.ReplaceNotLetterOrDigit( aEnumName,'_' ) +"\n{\n" + tStrEnumBody + "}";
 		File.WriteAllText( aFullPath , tStrFile ,new UTF8Encoding( true ) );
 	}
 }

@@ -35,8 +35,20 @@ namespace SNSConnect
 	    static OnPostResultCalback postResultCalback;
 	    
 	    
-	    static AndroidJavaObject unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-	    static AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+	    static AndroidJavaObject unityPlayer;
+	    static AndroidJavaObject currentActivity_;
+	    static AndroidJavaObject currentActivity
+	    {
+	        get
+	        {
+	            if (currentActivity_ == null)
+	            {
+	                unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+	                currentActivity_ = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+	            }
+	            return currentActivity_;
+	        }
+	    }
 
 	    static bool isFBInit = false;
 
@@ -94,10 +106,19 @@ namespace SNSConnect
 					continue;
 				}
 				
+				if( loginResultCalback != null )
+				{
+					loginResultCalback( loginSate == LoginState.login ? LoginResult.Success : loginSate == LoginState.cancel ? LoginResult.Cancel : LoginResult.Error );
+				}
+
 				// 投稿
 				if( loginSate == LoginState.login )
 				{
-					PostMessage(type, message, imagePath);
+					bool isPosted = PostMessage(type, message, imagePath);
+					if( postResultCalback != null )
+					{
+						postResultCalback( isPosted ? PostResult.Success : PostResult.Error );
+					}
 				}
 				break;
 			}
@@ -122,6 +143,9 @@ namespace SNSConnect
 				return;
 			}
 			
+			loginResultCalback = loginCalback;
+			postResultCalback = postCalback;
+
 			//投稿開始
 			ProcLogin(type);
 			StartCoroutine( ProcPost(type,message,imagePath) );

@@ -49,6 +49,9 @@ public class Sample : MonoBehaviour
 
     void OnGUI()
     {
+        // エディタでは SNSConnector を付けない
+        if (SNSConnect_ == null) { return; }
+
         GUILayout.Label("<size=20><b>Select SNS Application</b></size>");
 
         GUILayout.Label("<size=20><b>Twitter</b></size>");

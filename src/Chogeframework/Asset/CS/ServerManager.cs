@@ -185,6 +185,8 @@ namespace Garvevik {
 							if (onError != null) {
 								onError(err);
 							}
+							www.Dispose();
+							yield break;
 						}
 						if (jsonList != null) {
 							if (jsonList.Contains("result_code")
@@ -241,8 +243,10 @@ namespace Garvevik {
 						}
 					} else {
 						Debug.Log("[Dev:] success(www.text) != true");
+						if (onError != null) {
+							onError(err);
+						}
 					}
-					www.Dispose();
 				}
 			} else {
 				var state = ConnectionState.error;
@@ -256,6 +260,7 @@ namespace Garvevik {
 					onError(err);
 				}
 			}
+			www.Dispose();
 		}
 		
 		private bool success(string resultString){

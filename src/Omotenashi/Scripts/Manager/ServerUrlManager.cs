@@ -50,7 +50,7 @@ public class ServerUrlManager : SingletonBase<ServerUrlManager>
 	{
 		get
 		{
-			if( Debug.isDebugBuild == true )
+			if( instance.staging == false && Debug.isDebugBuild == true )
 			{
 				return instance._DevProjectName;
 			}

@@ -170,6 +170,8 @@ public class OmotePlugin : MonoBehaviour
         var player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         var activity = player.GetStatic<AndroidJavaObject>("currentActivity");
         var promiseId = AndroidOmotePlugin.Class.CallStatic<int>(androidCallMethodName, activity, type, position, showId, sizeType);
+        activity.Dispose();
+        player.Dispose();
         return new AdViewPromise(promiseId);
     }
 

@@ -71,6 +71,10 @@ public class EncryptManager : SingletonBase<EncryptManager>
 
         keyArr = memoryStream.ToArray();
 
+        cryptoStream.Close();
+        rijndaelTransform.Dispose();
+        rijndaelManaged.Clear();
+
         return (Convert.ToBase64String(keyArr));
     }
 
@@ -102,9 +106,14 @@ public class EncryptManager : SingletonBase<EncryptManager>
 
         memoryStream = new MemoryStream(inputArr);
         cryptoStream = new CryptoStream(memoryStream, rijndaelTransform, CryptoStreamMode.Read);
-        cryptoStream.Read(outputArr, 0, outputArr.Length);
+        int readCount = cryptoStream.Read(outputArr, 0, outputArr.Length);
 
-        return System.Text.Encoding.UTF8.GetString(outputArr);
+        cryptoStream.Close();
+        rijndaelTransform.Dispose();
+        rijndaelManaged.Clear();
+
+        // ゼロ埋めのパディングを取り除く
+        return System.Text.Encoding.UTF8.GetString(outputArr, 0, readCount).TrimEnd('\0');
     }
 
 }
