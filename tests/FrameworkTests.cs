@@ -93,7 +93,10 @@ public class FrameworkTests : GameTest
 		Assert.Equal(1f, Time.timeScale);
 		StandIn.Run(0.55f);
 		Assert.Equal(0f, Time.timeScale);
+		panel.GetPoint();
 		panel.OnClickClose();
+		StandIn.Run(0.6f);
+		Assert.Equal(1f, Time.timeScale);   // 閉じたあとで止まらない
 	}
 
 	// J23

@@ -67,6 +67,14 @@ public class GimmickTests : GameTest
 			Set(g, "endType", Enum.Parse(typeof(GCircleRotate).GetNestedType("END_TYPE", System.Reflection.BindingFlags.NonPublic), "STOP"));
 			Set(g, "rotatePrameList", new[] { new RotatePrame { angleAmount = 90f, angleSpeed = 180f, interval = 0.5f }, new RotatePrame { angleAmount = 45f, angleSpeed = 180f } });
 		});
+		var tilted = Make<GCircleRotate>("Tilted", g =>   // 回った親の子で、自分も傾いている
+		{
+			g.transform.parent = new GameObject("Parent").transform;
+			g.transform.parent.rotation = Quaternion.Euler(0f, 0f, 30f);
+			g.transform.localRotation = Quaternion.Euler(20f, 0f, 0f);
+			Set(g, "isAoutStart", true);
+			Set(g, "rotatePrameList", new[] { new RotatePrame { angleAmount = 90f, angleSpeed = 180f } });
+		});
 		var debris = Asset("Debri", typeof(GimmickRotate));
 		var ring = Make<GimmickDebriCircle>("Ring", g =>
 		{
@@ -77,6 +85,8 @@ public class GimmickTests : GameTest
 		StandIn.Run(0.25f);
 		float z = rotate.transform.eulerAngles.z;
 		Near(45f, circle.transform.eulerAngles.z, 3f);
+		Near(45f, tilted.transform.localEulerAngles.z, 3f);
+		Near(20f, tilted.transform.localEulerAngles.x);
 		Assert.Equal(4, ring.transform.childCount);
 		Near(1f, ring.transform.GetChild(0).localPosition.magnitude, 0.1f);   // 広がりながら出る
 		StandIn.Run(0.3f);
@@ -121,6 +131,12 @@ public class GimmickTests : GameTest
 		rb.velocity = Vector2.zero;
 		Hit(debri.gameObject);
 		Assert.Equal(new Vector2(5f, 0f), rb.velocity);   // 離れる向きに 300 の力
+		var farTarget = new GameObject("FarTarget");
+		farTarget.transform.position = new Vector3(-10f, -10f, 0f);
+		var moving = Make<GimmickDebri>("MovingDebri", g => { Set(g, "targetObj", farTarget); Set(g, "isAoutMove", true); }, typeof(Rigidbody2D));
+		moving.transform.position = new Vector3(-11f, -10f, 0f);
+		StandIn.Run(2f / 60f);
+		Assert.True(moving.GetComponent<Rigidbody2D>().velocity.x > 0f);   // 的の方へ引かれる
 
 		var broken = Resources.Load<Sprite>("Sprite/BrokenFloor");
 		var floor = Make<GimmickFloorBroken>("Floor", g => Set(g, "brokenFloorSp", broken), typeof(SpriteRenderer), typeof(Rigidbody2D));

@@ -31,6 +31,7 @@ public class OpeningEndingTests : GameTest
 		Assert.Equal(-2048f, camera.transform.localPosition.y);
 		Click("TapArea");
 		Assert.Equal("OpeningNew", Application.loadedLevelName);
+		Find("TapArea").SendMessage("OnClick");   // 読み込みが済む前にもう一度タップ
 		Click("TapArea");
 		Assert.Equal("stage0", Application.loadedLevelName);
 	}

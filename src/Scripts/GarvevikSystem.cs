@@ -32,6 +32,7 @@ public class GarvevikSystem : SingletonMonoBehaviour_new<GarvevikSystem>
 		UseGamecenterAndGoogleplayManager = g.UseGamecenterAndGoogleplayManager;
 		UseScreenDebugLog = g.UseScreenDebugLog;
 		UseBatteryListener = g.UseBatteryListener;
+		UseKamcord = g.UseKamcord;
 
 		if (UseServerAPI) {
 			var server = Instantiate(Resources.Load("ServerManager"), Vector3.zero, Quaternion.identity) as GameObject;

@@ -56,6 +56,7 @@ public class DebugPanel : MonoBehaviour
 
 	public void OnClickClose()
 	{
+		CancelInvoke ("TimeSceleTOZero");
 		Time.timeScale = timeScaleBefore;
 		this.gameObject.SetActive(false);
 	}

@@ -64,7 +64,7 @@ public class OpeningCtrlNew : MonoBehaviour {
 	//------------------------------------------------------
 	void ChangeOpening( int OpId ){
 
-		if( OpId < 0 || transform.childCount < OpId ){ Debug.LogError( "「0 <= OpId <= "+transform.childCount+"」を許可.  (OpId : " + OpId + ")"  ); }
+		if( OpId < 0 || transform.childCount < OpId ){ Debug.LogError( "「0 <= OpId <= "+transform.childCount+"」を許可.  (OpId : " + OpId + ")"  ); return; }
 
 		if( OpId == transform.childCount ){
 			AsyncOperation async = Application.LoadLevelAsync("stage0");

@@ -62,7 +62,7 @@ public class TapEffect : MonoBehaviour
 	{
 		get
 		{
-			return Input.touchSupported? Input.GetTouch( Input.touchCount - 1 ).position:
+			return (Input.touchSupported && 0 < Input.touchCount)? Input.GetTouch( Input.touchCount - 1 ).position:
 				new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 		}
 	}

@@ -512,7 +512,7 @@ public class TitleCtrl : MonoBehaviour
 			//------------------------------
 			// 実績の情報更新
 			//------------------------------
-			achivement.SetStageAchivement (currentLastStage);
+			achivement.SetStageAchivement (currentClearStage);
 			achivement.SetStarNumAchivement (dataMrgIns.totalStarNum);
 		} else {
 			GameCenterManager.Instance.Login (null);

@@ -59,9 +59,9 @@ namespace Garvevik{
 			} else {
 				GO_Button1.GetComponent<Button>().onClick.AddListener(
 					() => {						
-						Debug.Log ("onClick " + callbackTargetGameObject.name + " " + callbackMethod);
 						Destroy(this.gameObject);
 						if (callbackTargetGameObject != null) {
+							Debug.Log ("onClick " + callbackTargetGameObject.name + " " + callbackMethod);
 							callbackTargetGameObject.SendMessage (callbackMethod, "1");
 						}
 					}

@@ -53,7 +53,7 @@ public class GCircleRotate : MonoBehaviour
 
 		if (Mathf.Abs(this.amountZ) > Mathf.Abs(this.targetAmoutnZ))
 		{
-			this.transform.rotation = Quaternion.Euler(new Vector3(0,0,this.exAmountZ + this.targetAmoutnZ*Mathf.Sign(this.angleSpeed)));
+			this.transform.localRotation = Quaternion.Euler(new Vector3(this.transform.localEulerAngles.x,this.transform.localEulerAngles.y,this.exAmountZ + this.targetAmoutnZ*Mathf.Sign(this.angleSpeed)));
 
 			this.exAmountZ = this.exAmountZ + this.targetAmoutnZ*Mathf.Sign(this.angleSpeed);
 
@@ -65,7 +65,7 @@ public class GCircleRotate : MonoBehaviour
 		}
 		else
 		{
-			this.transform.rotation = Quaternion.Euler(new Vector3(0,0,this.exAmountZ + this.amountZ));
+			this.transform.localRotation = Quaternion.Euler(new Vector3(this.transform.localEulerAngles.x,this.transform.localEulerAngles.y,this.exAmountZ + this.amountZ));
 		}
 	}
 

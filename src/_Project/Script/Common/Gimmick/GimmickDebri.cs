@@ -20,7 +20,7 @@ public class GimmickDebri : MonoBehaviour
 	{
 		this.targetPos = (Vector2)this.targetObj.transform.localPosition;
 
-		this.maxPos = this.targetPos + Vector2.one*10;
+		this.maxPos = Vector2.one*10;
 
 		this.isMove = this.isAoutMove;
 

@@ -28,7 +28,10 @@ public class GimmickFloorBroken : MonoBehaviour
 
 	void OnCollisionExit2D(Collision2D col)
 	{
-		this.isAddTime = false;
+		if (col.gameObject.tag == "Player")
+		{
+			this.isAddTime = false;
+		}
 	}
 
 	void Update () 

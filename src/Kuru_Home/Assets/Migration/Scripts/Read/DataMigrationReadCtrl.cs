@@ -100,13 +100,13 @@ public class DataMigrationReadCtrl : MonoBehaviour {
             //通信成功
             Debug.Log("通信成功");
 
-            IDictionary jsonList = (IDictionary)MiniJSON.Json.Deserialize(www.text);
+            IDictionary jsonList = MiniJSON.Json.Deserialize(www.text) as IDictionary;
 
-            //エラー時に返ってくるjsonがあったらエラーにする
-            if (jsonList["message"] != null)
+            //エラー時に返ってくるjsonがあったらエラーにする (jsonでなければ通信失敗)
+            if (jsonList == null || jsonList["message"] != null)
             {
                 isSuccess = false;
-                errorMessage = (string)jsonList["message"];
+                errorMessage = jsonList == null ? ERROR_MESSAGE : (string)jsonList["message"];
             }
             else
             {
@@ -123,6 +123,7 @@ public class DataMigrationReadCtrl : MonoBehaviour {
             isSuccess = false;
             errorMessage = ERROR_MESSAGE;
         }
+        www.Dispose();
         //結果を表示
         var resultPopupCtrl = errorPopup.GetComponent<PopupErrorCtrl>();
         resultPopupCtrl.Open();

@@ -117,13 +117,13 @@ public class DataMigrationRecordCtrl : MonoBehaviour {
         }
         else if (www.error == null && www.error != string.Empty)
         {
-            IDictionary jsonList = (IDictionary)MiniJSON.Json.Deserialize(www.text);
+            IDictionary jsonList = MiniJSON.Json.Deserialize(www.text) as IDictionary;
 
-            //エラー時に返ってくるjsonがあったらエラーにする
-            if (jsonList["message"] != null)
+            //エラー時に返ってくるjsonがあったらエラーにする (jsonでなければ通信失敗)
+            if (jsonList == null || jsonList["message"] != null)
             {
                 isSuccess = false;
-                errorMessage = (string)jsonList["message"];
+                errorMessage = jsonList == null ? ERROR_MESSAGE : (string)jsonList["message"];
             }
             else
             {
@@ -140,6 +140,7 @@ public class DataMigrationRecordCtrl : MonoBehaviour {
             isSuccess = false;
             errorMessage = ERROR_MESSAGE;
         }
+        www.Dispose();
 
         if (!isSuccess)
         {
