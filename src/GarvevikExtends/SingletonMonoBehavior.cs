@@ -11,11 +11,11 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour where T:MonoBehaviour {
 				string tType = typeof ( T ).ToString(); // type名
 				T t = Resources.Load<T>( "Prefab/SingletonObject/" + tType );
 
-				TalreDor.KDebug.ASSERT(t != null , "Prefab を生成してください");
+				Garvevik.KDebug.ASSERT(t != null , "Prefab を生成してください");
 
 
 				instance = Instantiate( t ) as T;
-				TalreDor.KDebug.ASSERT( instance != null,"CANT find SingletonMonoBehaviour Ojbect" );
+				Garvevik.KDebug.ASSERT( instance != null,"CANT find SingletonMonoBehaviour Ojbect" );
 
 				instance.name = t.name;
 				Debug.Log( tType + " is instantiate!" );

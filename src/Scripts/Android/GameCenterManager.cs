@@ -75,7 +75,7 @@ public class GameCenterManager : SingletonMonoBehaviour<GameCenterManager>
 	{
 		if (!Social.localUser.authenticated)
 		{
-			TalreDor.KDebug.ASSERT( false, "NOT authenticated. Failed to show leaderboard" );
+			Garvevik.KDebug.ASSERT( false, "NOT authenticated. Failed to show leaderboard" );
 			return;
 		}
 		Debug.Log( "Try to show LeaderBoardUI" );
@@ -89,7 +89,7 @@ public class GameCenterManager : SingletonMonoBehaviour<GameCenterManager>
 	{
 		if (!Social.localUser.authenticated)
 		{
-			TalreDor.KDebug.ASSERT( false,  "NOT authenticated. Failed to show achievements" );
+			Garvevik.KDebug.ASSERT( false,  "NOT authenticated. Failed to show achievements" );
 			return;
 		}
 		Debug.Log( "Try to show AchievementsUI" );
@@ -125,7 +125,7 @@ public class GameCenterManager : SingletonMonoBehaviour<GameCenterManager>
 	{
 		if ( !Social.localUser.authenticated)
 		{
-			TalreDor.KDebug.ASSERT( false, "NOT authenticated. Failed to report score" );
+			Garvevik.KDebug.ASSERT( false, "NOT authenticated. Failed to report score" );
 			return;
 		}
 		Social.ReportScore( score, leaderboardID, (bool isSuccessed )=>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using TalreDor;
 
 
 //------------------------------------------------------------------------------------------
@@ -101,7 +100,7 @@ public class TitleCtrl : MonoBehaviour
 		}
 
 		dataMrgIns = GameMgr.DataMgrIns();
-		TalreDor.KDebug.ASSERT(dataMrgIns != null, "FAILED to get dataMgrIns");
+		Garvevik.KDebug.ASSERT(dataMrgIns != null, "FAILED to get dataMgrIns");
 		soundMgrIns = GameMgr.SoundMgrIns();
 		httpCtrl = GetComponent<HTTPCtrl>();
 
@@ -113,7 +112,7 @@ public class TitleCtrl : MonoBehaviour
 
 		errorPopup = transform.FindChild("PopupError").GetComponent<PopupErrorCtrl>();
 		invalidPopup = transform.FindChild("PopupInvalid").GetComponent<PopupErrorCtrl>();
-		TalreDor.KDebug.ASSERT( invalidPopup != null, "" );
+		Garvevik.KDebug.ASSERT( invalidPopup != null, "" );
 
 		quitPopup = transform.FindChild("PopupExit").GetComponent<PopupQuitAppCtrl>();
 

@@ -53,7 +53,7 @@ public class GameCenterID : ScriptableObject
 		}
 		catch
 		{ 
-			TalreDor.KDebug.ASSERT( false, "FAILED to find GameCenter key!" );
+			Garvevik.KDebug.ASSERT( false, "FAILED to find GameCenter key!" );
 		}
 		return strID;
 	}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TalreDor;
 
 public class AchivementRecord : MonoBehaviour  
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Garvevik;
-using TalreDor;
 using Debug = UnityEngine.Debug;
-using KDebug = TalreDor.KDebug;
 
 public class DataMigrationReadCtrl : MonoBehaviour {
     #region member

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Garvevik;
-using TalreDor;
 
 public class DataMigrationRecordCtrl : MonoBehaviour {
     #region member
