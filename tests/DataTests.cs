@@ -287,7 +287,7 @@ public class DataTests : GameTest
 	public void TheUuidIsSentEncryptedWithTheCommonKey()
 	{
 		Boot();
-		var payload = Convert.FromBase64String(ServerManager.GetDecyptUUID());
+		var payload = Convert.FromBase64String(ServerManager.GetEncryptedUUID());
 		var aes = new RijndaelManaged { Mode = CipherMode.CFB, Padding = PaddingMode.PKCS7, KeySize = 256, BlockSize = 128 };
 		var key = new byte[32];
 		Encoding.UTF8.GetBytes("tunnel-common-hash-key").CopyTo(key, 0);

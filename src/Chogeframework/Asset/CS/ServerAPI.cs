@@ -24,9 +24,9 @@ namespace Garvevik {
 			string url = ServerManager.GetApiURL(SIGN_UP);
 			Debug.Log("[Dev:] SingUp() - url: " + url);
 			IDictionary<string, object> jsonDic = ServerManager.GetCommonJsonDictionary();
-			string decryptedUudi = ServerManager.GetDecyptUUID();
-			Debug.Log ("[Dev:] SingUp() - decryptedUudi generated");
-			ServerManager.Instance.Request(url, decryptedUudi, jsonDic, (IDictionary jsonList) => {
+			string encryptedUuid = ServerManager.GetEncryptedUUID();
+			Debug.Log ("[Dev:] SingUp() - encryptedUuid generated");
+			ServerManager.Instance.Request(url, encryptedUuid, jsonDic, (IDictionary jsonList) => {
 				response(jsonList);
 			}, onError);
 		}

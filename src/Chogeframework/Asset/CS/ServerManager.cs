@@ -80,8 +80,7 @@ namespace Garvevik {
 		 */
 		public static string GetApiURL (string api) {
 			if (string.IsNullOrEmpty(ServerAPIName)) { return string.Empty; }
-			string url = string.Empty;
-			url = "https://" + ServerAPIName + ".gameserver.example/api";
+			string url = "https://" + ServerAPIName + ".gameserver.example/api";
 			url = url + "/" + api;
 			return url;
 		}
@@ -135,7 +134,7 @@ namespace Garvevik {
 			dic.Add( "api", ServerAPIName );
 			dic.Add( "version", Native.GetAppVersion());
 			dic.Add( "resource", ResourceVersion );
-			if (!string.IsNullOrEmpty((string)SaveDataManager.user_id)) {
+			if (!string.IsNullOrEmpty(SaveDataManager.user_id)) {
 				dic.Add( "user_id", SaveDataManager.user_id);
 			}
 			
@@ -163,7 +162,7 @@ namespace Garvevik {
 			WWW www = new WWW(url, Encoding.UTF8.GetBytes(jsonStr), header);
 			Debug.Log("[Dev:] url: " + url);
 			Debug.Log(url);
-			yield return StartCoroutine(responceCheckForTimeOut (www));
+			yield return StartCoroutine(responseCheckForTimeOut (www));
 			GarvevikWWWERROR err = new GarvevikWWWERROR(ERROR_CANNOT_CONNECT);
 			if (www.isDone) {
 				Debug.Log("[Dev:] www.isDone");
@@ -341,19 +340,19 @@ namespace Garvevik {
 
 		public static string GetHash (string url, string jsonStr) {
 			
-			string whatBegConnect;
+			string hashSource;
 			
 			var uuid = (string)SaveDataManager.uuid;
 			var user_id = (string)SaveDataManager.user_id;
 			
 			if(string.IsNullOrEmpty(user_id)){
-				whatBegConnect = uuid + "+" + url + "?" + jsonStr;
+				hashSource = uuid + "+" + url + "?" + jsonStr;
 			} else {
-				whatBegConnect = uuid + "+" + url + "?" + jsonStr + "&" + user_id;
+				hashSource = uuid + "+" + url + "?" + jsonStr + "&" + user_id;
 			}
 			
 			SHA1 sha1 = new SHA1Managed();
-			byte[] data = sha1.ComputeHash (Encoding.UTF8.GetBytes (whatBegConnect));
+			byte[] data = sha1.ComputeHash (Encoding.UTF8.GetBytes (hashSource));
 			System.Text.StringBuilder s = new System.Text.StringBuilder ();
 			foreach (byte b in data) {
 				s.Append (b.ToString ("x2"));
@@ -363,20 +362,20 @@ namespace Garvevik {
 
 		public static string GetMaintenanceHash (string url, string jsonStr) {
 			
-			string whatBegConnect;
+			string hashSource;
 
 			var user_id = (string)SaveDataManager.user_id;
 			
 			if(string.IsNullOrEmpty(user_id)){
-				whatBegConnect = "+" + url + "?" + jsonStr;
+				hashSource = "+" + url + "?" + jsonStr;
 			} else {
-				whatBegConnect = "+" + url + "?" + jsonStr + "&" + user_id;
+				hashSource = "+" + url + "?" + jsonStr + "&" + user_id;
 			}
 			
-			Debug.Log(whatBegConnect);
+			Debug.Log(hashSource);
 			
 			SHA1 sha1 = new SHA1Managed();
-			byte[] data = sha1.ComputeHash (Encoding.UTF8.GetBytes (whatBegConnect));
+			byte[] data = sha1.ComputeHash (Encoding.UTF8.GetBytes (hashSource));
 			System.Text.StringBuilder s = new System.Text.StringBuilder ();
 			foreach (byte b in data) {
 				s.Append (b.ToString ("x2"));
@@ -384,7 +383,7 @@ namespace Garvevik {
 			return s.ToString ();
 		}
 
-		private IEnumerator responceCheckForTimeOut(WWW www) {
+		private IEnumerator responseCheckForTimeOut(WWW www) {
 			var requestTime = Time.time;
 			while (!www.isDone) {
 				if (Time.time - requestTime < kTimeoutTime) {
@@ -401,7 +400,7 @@ namespace Garvevik {
 		 * 保存済みのUUIDを暗号化して返す
 		 * AES / CFB / PKCS7で暗号化し、IVを先頭に付けてBase64で返却する
 		 */
-		public static string GetDecyptUUID () {
+		public static string GetEncryptedUUID () {
 			
 			var plainBytes = UTF8Encoding.UTF8.GetBytes(SaveDataManager.uuid);
 			
@@ -438,11 +437,11 @@ namespace Garvevik {
 			ctStream.Close ();
 			mStream.Close ();
 			
-			byte[] encPaylord = new byte[iv.Length + encBytes.Length];
-			iv.CopyTo (encPaylord, 0);
-			encBytes.CopyTo (encPaylord, iv.Length);
+			byte[] encPayload = new byte[iv.Length + encBytes.Length];
+			iv.CopyTo (encPayload, 0);
+			encBytes.CopyTo (encPayload, iv.Length);
 			
-			return System.Convert.ToBase64String (encPaylord);
+			return System.Convert.ToBase64String (encPayload);
 		}
 	}
 }

@@ -27,13 +27,13 @@ public class EncryptManager : SingletonBase<EncryptManager>
 	static private void GenerateKeyFromPassword( string aPassword, int aKeySize, out byte[] aKey, int aBlockSize, out byte[] aIv )
 	{
 		byte[]	saltArr	= null;
-		if( string.IsNullOrEmpty( ( instance as EncryptManager )._Password ) )
+		if( string.IsNullOrEmpty( instance._Password ) )
 		{
 			Debug.LogError( "please set Password" );
 		}
 		else
 		{
-			saltArr = 	Encoding.UTF8.GetBytes( ( instance as EncryptManager )._Password );
+			saltArr = 	Encoding.UTF8.GetBytes( instance._Password );
 		}
 		var	rfc		= new Rfc2898DeriveBytes( aPassword, saltArr );
 		rfc.IterationCount = 1000;
@@ -43,13 +43,12 @@ public class EncryptManager : SingletonBase<EncryptManager>
 
     static private string EncryptRJ256(byte[] ar_byteKeyArr, byte[] ar_byteIvArr, string ar_strEncrypt)
     {
-        string                      InEncryptStr = ar_strEncrypt;
         RijndaelManaged             rijndaelManaged;
         ICryptoTransform            rijndaelTransform;
         MemoryStream                memoryStream;
         CryptoStream                cryptoStream;
-        byte[]                      keyArr;
-        byte[]                      sampleArr;
+        byte[]                      encryptedArr;
+        byte[]                      plainArr;
 
         #region  Setting RijndaelManaged Instance.
 
@@ -65,22 +64,21 @@ public class EncryptManager : SingletonBase<EncryptManager>
         memoryStream      = new MemoryStream();
         cryptoStream      = new CryptoStream(memoryStream, rijndaelTransform, CryptoStreamMode.Write);
 
-        sampleArr = System.Text.Encoding.UTF8.GetBytes(InEncryptStr);
-        cryptoStream.Write(sampleArr, 0, sampleArr.Length);
+        plainArr = System.Text.Encoding.UTF8.GetBytes(ar_strEncrypt);
+        cryptoStream.Write(plainArr, 0, plainArr.Length);
         cryptoStream.FlushFinalBlock();
 
-        keyArr = memoryStream.ToArray();
+        encryptedArr = memoryStream.ToArray();
 
         cryptoStream.Close();
         rijndaelTransform.Dispose();
         rijndaelManaged.Clear();
 
-        return (Convert.ToBase64String(keyArr));
+        return Convert.ToBase64String(encryptedArr);
     }
 
     static private string DecryptRJ256(byte[] ar_byteKeyArr, byte[] ar_byteIvArr, string ar_strDecrypt)
     {
-        string                      InDecryptStr = ar_strDecrypt;
         RijndaelManaged             rijndaelManaged;
         ICryptoTransform            rijndaelTransform;
         MemoryStream                memoryStream;
@@ -100,7 +98,7 @@ public class EncryptManager : SingletonBase<EncryptManager>
 
         rijndaelTransform = rijndaelManaged.CreateDecryptor(ar_byteKeyArr, ar_byteIvArr);
 
-        inputArr = Convert.FromBase64String(InDecryptStr);
+        inputArr = Convert.FromBase64String(ar_strDecrypt);
 
         outputArr = new byte[inputArr.Length];
 
