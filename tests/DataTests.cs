@@ -191,7 +191,7 @@ public class DataTests : GameTest
 	{
 		Boot();
 		var receiver = new GameObject("Receiver", typeof(DialogReceiver)).GetComponent<DialogReceiver>();
-		Native.ShowDialogWithOKCacel("確認", "よろしいですか", receiver.gameObject, "OnDialog");
+		Native.ShowDialogWithOKCancel("確認", "よろしいですか", receiver.gameObject, "OnDialog");
 		var dialog = Find("UGUIRootObject/Canvas/Dialog(Clone)");
 		Assert.Equal("Cancel", dialog.transform.Find("Button2/Text").GetComponent<UnityEngine.UI.Text>().text);
 		Click("UGUIRootObject/Canvas/Dialog(Clone)/Button2");

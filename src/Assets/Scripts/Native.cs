@@ -68,7 +68,7 @@ namespace Garvevik
 
         public static void ShowDialog(string title, string text, GameObject callbackTargetGameObject = null, string callbackMethod = "")
         {
-            ShowDialogCustomButtonLable(title, text, callbackTargetGameObject, callbackMethod, BUTTON_OK_LABEL, BUTTON_Cancel_LABEL);
+            ShowDialogCustomButtonLabel(title, text, callbackTargetGameObject, callbackMethod, BUTTON_OK_LABEL, BUTTON_Cancel_LABEL);
         }
 
         /// <summary>
@@ -78,9 +78,9 @@ namespace Garvevik
         /// <param name="text">テキスト</param>
         /// <param name="callbackTargetGameObject">コールバックを通知するゲームオブジェクト</param>
         /// <param name="callbackMethod">コールバックメソッド名</param>
-        public static void ShowDialogCustomButtonLable(string title, string text, GameObject callbackTargetGameObject = null, string callbackMethod = "", string buttonLabel1 = "", string buttonLabel2 = "")
+        public static void ShowDialogCustomButtonLabel(string title, string text, GameObject callbackTargetGameObject = null, string callbackMethod = "", string buttonLabel1 = "", string buttonLabel2 = "")
         {
-            Instance.helper.ShowDialogCustomButtonLable(title, text, callbackTargetGameObject, callbackMethod, buttonLabel1, buttonLabel2);
+            Instance.helper.ShowDialogCustomButtonLabel(title, text, callbackTargetGameObject, callbackMethod, buttonLabel1, buttonLabel2);
         }
 
         /// <summary>
@@ -90,9 +90,9 @@ namespace Garvevik
         /// <param name="text">テキスト</param>
         /// <param name="callbackTargetGameObject">コールバックを通知するゲームオブジェクト</param>
         /// <param name="callbackMethod">コールバックメソッド名</param>
-        public static void ShowDialogWithOKCacel(string title, string text, GameObject callbackTargetGameObject, string callbackMethod)
+        public static void ShowDialogWithOKCancel(string title, string text, GameObject callbackTargetGameObject, string callbackMethod)
         {
-            ShowDialogWithOKCacelCustomButtonLabel(title, text, callbackTargetGameObject, callbackMethod, BUTTON_OK_LABEL, BUTTON_Cancel_LABEL);
+            ShowDialogWithOKCancelCustomButtonLabel(title, text, callbackTargetGameObject, callbackMethod, BUTTON_OK_LABEL, BUTTON_Cancel_LABEL);
         }
 
         /// <summary>
@@ -102,9 +102,9 @@ namespace Garvevik
         /// <param name="text">テキスト</param>
         /// <param name="callbackTargetGameObject">コールバックを通知するゲームオブジェクト</param>
         /// <param name="callbackMethod">コールバックメソッド名</param>
-        public static void ShowDialogWithOKCacelCustomButtonLabel(string title, string text, GameObject callbackTargetGameObject, string callbackMethod, string buttonLabel1, string buttonLabel2)
+        public static void ShowDialogWithOKCancelCustomButtonLabel(string title, string text, GameObject callbackTargetGameObject, string callbackMethod, string buttonLabel1, string buttonLabel2)
         {
-            Instance.helper.ShowDialogWithOKCacelCustomButtonLabel(title, text, callbackTargetGameObject, callbackMethod, buttonLabel1, buttonLabel2);
+            Instance.helper.ShowDialogWithOKCancelCustomButtonLabel(title, text, callbackTargetGameObject, callbackMethod, buttonLabel1, buttonLabel2);
         }
 
         /// <summary>
@@ -114,9 +114,9 @@ namespace Garvevik
         /// <param name="text">テキスト</param>
         /// <param name="callbackTargetGameObject">コールバックを通知するゲームオブジェクト</param>
         /// <param name="callbackMethod">コールバックメソッド名</param>
-        public static void ShowDialogWithOKCannback(string title, string text, GameObject callbackTargetGameObject, string callbackMethod)
+        public static void ShowDialogWithOKCallback(string title, string text, GameObject callbackTargetGameObject, string callbackMethod)
         {
-            Instance.helper.ShowDialogCustomButtonLable(title, text, callbackTargetGameObject, callbackMethod, BUTTON_OK_LABEL, null);
+            Instance.helper.ShowDialogCustomButtonLabel(title, text, callbackTargetGameObject, callbackMethod, BUTTON_OK_LABEL, null);
         }
 
         /// <summary>

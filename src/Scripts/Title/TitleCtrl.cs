@@ -49,7 +49,7 @@ public class TitleCtrl : MonoBehaviour
 	//--------------------------------------------------------------------------------------
 	// セーブデータ壊れた時の対策　DataMgrからに呼ばれたとき
 	public static bool	isSavedataInvalid	= false;
-	// ShowDialogWithOKCannbackが呼ばれたか
+	// ShowDialogWithOKCallbackが呼ばれたか
 	private bool		isShowDialogCallbackCalled = false;
 
 	// メンテナンスポップアップ
@@ -205,7 +205,7 @@ public class TitleCtrl : MonoBehaviour
 		dataMrgIns.LoadFromLocal();
 
 		if( isSavedataInvalid == true ){
-			Garvevik.Native.ShowDialogWithOKCannback(ERROR_POPUP_TITLE, SAVEDATA_INVALID, null, string.Empty);
+			Garvevik.Native.ShowDialogWithOKCallback(ERROR_POPUP_TITLE, SAVEDATA_INVALID, null, string.Empty);
 		}
 
 		IList<StageData> stageDataList = dataMrgIns.stageDataList;
@@ -475,7 +475,7 @@ public class TitleCtrl : MonoBehaviour
 		StartCoroutine(LazyOpenUrl("http://www.game-publisher.example/"));
 
 		if (GameCenterManager.Instance.isLogin ()) {
-			GameCenterManager.Instance.ReportProgress (GameCenterID.GetID_ (GameCenterID.ACHIEVE_ID.e_0_ようこそDortedorへ), 100.0);
+			GameCenterManager.Instance.ReportProgress (GameCenterID.GetID (GameCenterID.ACHIEVE_ID.e_0_ようこそDortedorへ), 100.0);
 		} 
 	}
 
@@ -486,7 +486,7 @@ public class TitleCtrl : MonoBehaviour
 		soundMgrIns.PlaySE(SoundMgr.SE_TYPE.CLICK, false, false);
 		StartCoroutine(LazyOpenUrl("https://game-studio.example/"));
 		if (GameCenterManager.Instance.isLogin ()) {
-			GameCenterManager.Instance.ReportProgress (GameCenterID.GetID_ (GameCenterID.ACHIEVE_ID.e_1_ようこそちょゲつくへ), 100.0);
+			GameCenterManager.Instance.ReportProgress (GameCenterID.GetID (GameCenterID.ACHIEVE_ID.e_1_ようこそちょゲつくへ), 100.0);
 		} 
 	}
 

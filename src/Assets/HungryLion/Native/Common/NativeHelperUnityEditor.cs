@@ -12,7 +12,7 @@ namespace Garvevik
 		/////
         #region public function
 
-		public void ShowDialogCustomButtonLable(string title, string text, GameObject callbackTargetGameObject = null, string callbackMethod = "", string buttonLabel1 = "", string buttonLabel2 = "")
+		public void ShowDialogCustomButtonLabel(string title, string text, GameObject callbackTargetGameObject = null, string callbackMethod = "", string buttonLabel1 = "", string buttonLabel2 = "")
 		{
 			GameObject dialog = Instantiate(Resources.Load("Prefab/Dialog"),Vector3.zero, Quaternion.identity) as GameObject;
 			dialog.transform.SetParent(GameObject.Find("UGUIRootObject/Canvas").transform);
@@ -25,7 +25,7 @@ namespace Garvevik
 			dialog.GetComponent<DialogManager>().Init(title, text, callbackTargetGameObject, callbackMethod, buttonLabel1, buttonLabel2);
 		}
 		
-        public void ShowDialogWithOKCacelCustomButtonLabel(string title, string text, GameObject callbackTargetGameObject, string callbackMethod, string buttonLabel1, string buttonLabel2)
+        public void ShowDialogWithOKCancelCustomButtonLabel(string title, string text, GameObject callbackTargetGameObject, string callbackMethod, string buttonLabel1, string buttonLabel2)
         {
             GameObject dialog = Instantiate(Resources.Load("Prefab/Dialog"),Vector3.zero, Quaternion.identity) as GameObject;
 			dialog.transform.SetParent(GameObject.Find("UGUIRootObject/Canvas").transform);

@@ -44,7 +44,7 @@ public class GameCenterID : ScriptableObject
 		e_10_スターマスター,
 		e_max,
 	}
-	public static string GetID_( ACHIEVE_ID idx )
+	public static string GetID( ACHIEVE_ID idx )
 	{
 		string	strID	= string.Empty;
 		try

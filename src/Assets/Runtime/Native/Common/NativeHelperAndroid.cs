@@ -12,7 +12,7 @@ namespace Garvevik
 		/////
         #region public function
 
-        public void ShowDialogCustomButtonLable(string title, string text, GameObject callbackTargetGameObject = null, string callbackMethod = "", string buttonLabel1 = "", string buttonLabel2 = "")
+        public void ShowDialogCustomButtonLabel(string title, string text, GameObject callbackTargetGameObject = null, string callbackMethod = "", string buttonLabel1 = "", string buttonLabel2 = "")
         {
             if (callbackTargetGameObject == null)
             {
@@ -26,7 +26,7 @@ namespace Garvevik
             }
         }
 
-        public void ShowDialogWithOKCacelCustomButtonLabel(string title, string text, GameObject callbackTargetGameObject, string callbackMethod, string buttonLabel1, string buttonLabel2)
+        public void ShowDialogWithOKCancelCustomButtonLabel(string title, string text, GameObject callbackTargetGameObject, string callbackMethod, string buttonLabel1, string buttonLabel2)
         {
             AndroidJavaClass pickerClass = new AndroidJavaClass( "jp.co.dortedor.chogeplugin.Bridge" );
             pickerClass.CallStatic("showDialogWithOKCacel", title, text, callbackTargetGameObject.name, callbackMethod, buttonLabel1, buttonLabel2);

@@ -38,7 +38,7 @@ namespace Garvevik
             }
         }
 
-		public void ShowDialogCustomButtonLable(string title, string text, GameObject callbackTargetGameObject = null, string callbackMethod = "", string buttonLabel1 = "", string buttonLabel2 = "") 
+		public void ShowDialogCustomButtonLabel(string title, string text, GameObject callbackTargetGameObject = null, string callbackMethod = "", string buttonLabel1 = "", string buttonLabel2 = "") 
 		{
 			if( callbackTargetGameObject == null )
 			{
@@ -61,7 +61,7 @@ namespace Garvevik
 			}
 		}
 
-        public void ShowDialogWithOKCacel (string title, string text, GameObject callbackTargetGameObject, string callbackMethod) 
+        public void ShowDialogWithOKCancel (string title, string text, GameObject callbackTargetGameObject, string callbackMethod) 
         {
             NativeBindingIOS.GarvevikPlugin_ShowNativeDialog( 
                 title, 
@@ -73,7 +73,7 @@ namespace Garvevik
             );
         }
 
-        public void ShowDialogWithOKCacelCustomButtonLabel (string title, string text, GameObject callbackTargetGameObject, string callbackMethod, string buttonLabel1, string buttonLabel2) 
+        public void ShowDialogWithOKCancelCustomButtonLabel (string title, string text, GameObject callbackTargetGameObject, string callbackMethod, string buttonLabel1, string buttonLabel2) 
         {
             NativeBindingIOS.GarvevikPlugin_ShowNativeDialog( 
                 title, 
