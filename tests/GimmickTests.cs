@@ -25,7 +25,7 @@ public class GimmickTests : GameTest
 		{
 			Set(g, "speed", 4f);
 			Set(g, "endType", Enum.Parse(typeof(GimmickMoveByAmount).GetNestedType("END_TYPE", System.Reflection.BindingFlags.NonPublic), "REVERSE"));
-			Set(g, "moveAmountList", new[] { new MovePrame { amount = new Vector2(2f, 0f), interval = 0.5f }, new MovePrame { amount = new Vector2(0f, -2f) } });
+			Set(g, "moveAmountList", new[] { new MoveParam { amount = new Vector2(2f, 0f), interval = 0.5f }, new MoveParam { amount = new Vector2(0f, -2f) } });
 		});
 		var slide = Make<GimmickFloorUniformSlide>("Slide", g => { Set(g, "direction", new Vector2(4f, 0f)); Set(g.GetComponent<PingPong>(), "maxValue", 1f); Set(g.GetComponent<PingPong>(), "duration", 1f); Set(g.GetComponent<PingPong>(), "interval", 0.5f); }, typeof(PingPong));
 		var interval = Make<GimmickIntervalMove>("Interval", g => { Set(g, "interval", 0.5f); Set(g, "moveTime", 1f); Set(g, "amountX", -2f); });
@@ -65,7 +65,7 @@ public class GimmickTests : GameTest
 		{
 			Set(g, "isAoutStart", true);
 			Set(g, "endType", Enum.Parse(typeof(GCircleRotate).GetNestedType("END_TYPE", System.Reflection.BindingFlags.NonPublic), "STOP"));
-			Set(g, "rotatePrameList", new[] { new RotatePrame { angleAmount = 90f, angleSpeed = 180f, interval = 0.5f }, new RotatePrame { angleAmount = 45f, angleSpeed = 180f } });
+			Set(g, "rotatePrameList", new[] { new RotateParam { angleAmount = 90f, angleSpeed = 180f, interval = 0.5f }, new RotateParam { angleAmount = 45f, angleSpeed = 180f } });
 		});
 		var tilted = Make<GCircleRotate>("Tilted", g =>   // 回った親の子で、自分も傾いている
 		{
@@ -73,7 +73,7 @@ public class GimmickTests : GameTest
 			g.transform.parent.rotation = Quaternion.Euler(0f, 0f, 30f);
 			g.transform.localRotation = Quaternion.Euler(20f, 0f, 0f);
 			Set(g, "isAoutStart", true);
-			Set(g, "rotatePrameList", new[] { new RotatePrame { angleAmount = 90f, angleSpeed = 180f } });
+			Set(g, "rotatePrameList", new[] { new RotateParam { angleAmount = 90f, angleSpeed = 180f } });
 		});
 		var debris = Asset("Debri", typeof(GimmickRotate));
 		var ring = Make<GimmickDebriCircle>("Ring", g =>

@@ -180,7 +180,7 @@ public class StageTests : GameTest
 		Player.Trigger(laser, PlayerObject);
 		StandIn.Frame();
 
-		var explosion = GameMgr.ObjectMgrIns().explosoin;
+		var explosion = GameMgr.ObjectMgrIns().explosion;
 		Assert.True(explosion.activeSelf);
 		Assert.Equal(at, explosion.transform.localPosition);
 		Assert.False(PlayerObject.activeSelf);

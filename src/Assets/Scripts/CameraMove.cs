@@ -4,7 +4,7 @@ public class CameraMove : MonoBehaviour {
 
 	private const int CAMERA_SPEED = 1500;
 
-	public GameObject uiCamere{get;private set;}
+	public GameObject uiCamera{get;private set;}
 	public DelegateFunc delegateFunc;
 	public delegate void DelegateFunc();
 
@@ -15,11 +15,11 @@ public class CameraMove : MonoBehaviour {
 	private float targetPosY;
 
 	private bool isDownMoving;
-	private bool isUpMovigng;
+	private bool isUpMoving;
 
 	void Awake(){
-		uiCamere = GameObject.FindWithTag("UICamera");
-		cameraPosY = uiCamere.transform.localPosition.y;
+		uiCamera = GameObject.FindWithTag("UICamera");
+		cameraPosY = uiCamera.transform.localPosition.y;
 	}
 
 	void Update(){
@@ -31,17 +31,17 @@ public class CameraMove : MonoBehaviour {
 				_isMoving = false;
 				delegateFunc();
 			}
-			uiCamere.transform.localPosition = new Vector3(0, cameraPosY, -10);
+			uiCamera.transform.localPosition = new Vector3(0, cameraPosY, -10);
 
-		}else if( isUpMovigng ){
+		}else if( isUpMoving ){
 			cameraPosY += cameraSpeed * Time.deltaTime;
 			if( cameraPosY > targetPosY ){
 				cameraPosY = targetPosY;
-				isUpMovigng = false;
+				isUpMoving = false;
 				_isMoving = false;
 				delegateFunc();
 			}
-			uiCamere.transform.localPosition = new Vector3(0, cameraPosY, -10);
+			uiCamera.transform.localPosition = new Vector3(0, cameraPosY, -10);
 		}
 	}
 
@@ -53,7 +53,7 @@ public class CameraMove : MonoBehaviour {
 		if( targetPosY < cameraPosY ){
 			isDownMoving = true;
 		}else{
-			isUpMovigng = true;
+			isUpMoving = true;
 		}
 	}
 	

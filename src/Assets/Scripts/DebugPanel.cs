@@ -56,7 +56,7 @@ public class DebugPanel : MonoBehaviour
 
 	public void OnClickClose()
 	{
-		CancelInvoke ("TimeSceleTOZero");
+		CancelInvoke ("TimeScaleToZero");
 		Time.timeScale = timeScaleBefore;
 		this.gameObject.SetActive(false);
 	}
@@ -164,13 +164,13 @@ public class DebugPanel : MonoBehaviour
 			// リストから位置情報を削除
 			star_list.RemoveAt(0);
 			Time.timeScale = 1;
-			CancelInvoke ("TimeSceleTOZero");
-			Invoke ("TimeSceleTOZero", 0.5f);
+			CancelInvoke ("TimeScaleToZero");
+			Invoke ("TimeScaleToZero", 0.5f);
 		}
 	}
 
 	// Timescaleを０にする
-	void TimeSceleTOZero()
+	void TimeScaleToZero()
 	{
 		Time.timeScale = 0;
 	}

@@ -32,7 +32,7 @@ public class PingPong : MonoBehaviour {
 			} else {
 				_value = maxValue;
 				isInterval = true;
-				Invoke("ResetInverval", interval);
+				Invoke("ResetInterval", interval);
 				return;
 			}
 		}else {
@@ -42,13 +42,13 @@ public class PingPong : MonoBehaviour {
 			} else {
 				_value = miniValue;
 				isInterval = true;
-				Invoke("ResetInverval", interval);
+				Invoke("ResetInterval", interval);
 				return;
 			}
 		}
 	}
 	
-	void ResetInverval(){
+	void ResetInterval(){
 		sumTime = 0.0f;
 		isUp = !isUp;
 		isInterval = false;

@@ -23,8 +23,8 @@ public class PlayerControl : MonoBehaviour {
 	public float AccelEffectEnableSpeed = 15.0f;
 	
 
-	private GameObject colPerticle;
-	private ParticleSystem colPerticleSystem;
+	private GameObject colParticle;
+	private ParticleSystem colParticleSystem;
 
 	private Vector2 tapPositionWorld;
 	private float tapStartSeconds;
@@ -57,13 +57,13 @@ public class PlayerControl : MonoBehaviour {
 		colEffectObj = Instantiate(colEffectPrefab, Vector3.zero, Quaternion.identity) as GameObject;
 		colEffectObj.renderer.enabled = false;
 
-		colPerticle = GameMgr.ObjectMgrIns().collisionEffect;
-		colPerticle.SetActive(true);
-		colPerticle.transform.parent = gameObject.transform;
-		colPerticleSystem = colPerticle.GetComponent<ParticleSystem>();
-		colPerticleSystem.Stop();
-		colPerticleSystem.renderer.sortingLayerName = "Player";
-		colPerticleSystem.renderer.sortingOrder = -1;
+		colParticle = GameMgr.ObjectMgrIns().collisionEffect;
+		colParticle.SetActive(true);
+		colParticle.transform.parent = gameObject.transform;
+		colParticleSystem = colParticle.GetComponent<ParticleSystem>();
+		colParticleSystem.Stop();
+		colParticleSystem.renderer.sortingLayerName = "Player";
+		colParticleSystem.renderer.sortingOrder = -1;
 	}
 	
 	void Update () {
@@ -133,15 +133,15 @@ public class PlayerControl : MonoBehaviour {
 	void FixedUpdate () {
 		float nowSeconds = Time.time - tapStartSeconds;
 		switch( actionStatus ){
-			case( ACTION_STATUS.START): SpeeedUp(nowSeconds * 1.3f); break;
-			case( ACTION_STATUS.DURING): SpeeedUp(nowSeconds * 1.5f); break;
-			case( ACTION_STATUS.END): SpeeedUp(nowSeconds * 0.03f); break;
+			case( ACTION_STATUS.START): SpeedUp(nowSeconds * 1.3f); break;
+			case( ACTION_STATUS.DURING): SpeedUp(nowSeconds * 1.5f); break;
+			case( ACTION_STATUS.END): SpeedUp(nowSeconds * 0.03f); break;
 			case( ACTION_STATUS.NONE): break;
 			default: break;
 		}
 	}
 	
-	private void SpeeedUp(float speed){
+	private void SpeedUp(float speed){
 
 		if(speed > 1.5f){ speed = 1.5f; }
 		
@@ -163,32 +163,32 @@ public class PlayerControl : MonoBehaviour {
 		hitPos.y = col.contacts[0].point.y;
 		hitPos.z = 0;
 
-		colPerticle.transform.position = hitPos;
+		colParticle.transform.position = hitPos;
 
 		if (col.relativeVelocity.magnitude > 15.0f) {
 			soundMgrIns.PlaySE(SoundMgr.SE_TYPE.HIT_HIGH);
-			colPerticleSystem.startLifetime = 0.1f;
-			colPerticleSystem.startSpeed = 3.0f;
-			colPerticleSystem.startSize = 0.3f;
-			colPerticleSystem.Play();
+			colParticleSystem.startLifetime = 0.1f;
+			colParticleSystem.startSpeed = 3.0f;
+			colParticleSystem.startSize = 0.3f;
+			colParticleSystem.Play();
 		} else if(col.relativeVelocity.magnitude > 7.0f){
 			soundMgrIns.PlaySE(SoundMgr.SE_TYPE.HIT_MID);
-			colPerticleSystem.startLifetime = 0.1f;
-			colPerticleSystem.startSpeed = 2.0f;
-			colPerticleSystem.startSize = 0.3f;
-			colPerticleSystem.Play();
+			colParticleSystem.startLifetime = 0.1f;
+			colParticleSystem.startSpeed = 2.0f;
+			colParticleSystem.startSize = 0.3f;
+			colParticleSystem.Play();
 		}else if(col.relativeVelocity.magnitude > 1.0f){
 			soundMgrIns.PlaySE(SoundMgr.SE_TYPE.HIT_LOW);
-			colPerticleSystem.startLifetime = 0.05f;
-			colPerticleSystem.startSpeed = 1.0f;
-			colPerticleSystem.startSize = 0.2f;
-			colPerticleSystem.Play();
+			colParticleSystem.startLifetime = 0.05f;
+			colParticleSystem.startSpeed = 1.0f;
+			colParticleSystem.startSize = 0.2f;
+			colParticleSystem.Play();
 		}else{
 			soundMgrIns.PlaySE(SoundMgr.SE_TYPE.HIT_LOW);
-			colPerticleSystem.startLifetime = 0.05f;
-			colPerticleSystem.startSpeed = 1.0f;
-			colPerticleSystem.startSize = 0.1f;
-			colPerticleSystem.Play();
+			colParticleSystem.startLifetime = 0.05f;
+			colParticleSystem.startSpeed = 1.0f;
+			colParticleSystem.startSize = 0.1f;
+			colParticleSystem.Play();
 		}
 	}
 

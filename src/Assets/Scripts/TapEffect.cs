@@ -9,9 +9,9 @@ using System.Text.RegularExpressions;
 public class TapEffect : MonoBehaviour
 {
 	// アニメーション開始後、変化終了させる時間の割合
-	private const float PercentOnBeginToVarnish = 0.5f;
+	private const float PercentOnBeginToVanish = 0.5f;
 	// アニメーション残り時間
-	private const float RestPercentOnBeginToVarnish = 1f - PercentOnBeginToVarnish;
+	private const float RestPercentOnBeginToVanish = 1f - PercentOnBeginToVanish;
 	
 	private bool isPlayingEffect = false;
 	[SerializeField] private GameObject outer = null;
@@ -136,7 +136,7 @@ public class TapEffect : MonoBehaviour
 		{
 			percent = elapsedTime / waitTime;
 			effObj.transform.localScale = Vector3.Lerp(ScaleFromTo[0], ScaleFromTo[1], Mathf.Sin(percent * Mathf.PI * 0.5f));
-			tapImage.color = (percent < PercentOnBeginToVarnish)? ColorFromTo[0]: Color.Lerp(ColorFromTo[0], ColorFromTo[1], ((percent - PercentOnBeginToVarnish) / RestPercentOnBeginToVarnish));
+			tapImage.color = (percent < PercentOnBeginToVanish)? ColorFromTo[0]: Color.Lerp(ColorFromTo[0], ColorFromTo[1], ((percent - PercentOnBeginToVanish) / RestPercentOnBeginToVanish));
 			yield return new WaitForEndOfFrame();
 			elapsedTime = Time.unscaledTime - beginTime;
 		}

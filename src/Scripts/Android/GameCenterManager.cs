@@ -111,7 +111,7 @@ public class GameCenterManager : SingletonMonoBehaviour<GameCenterManager>
 	/// <summary>
 	/// 実績をリセット
 	/// </summary>
-	public void RestAllAchievements()
+	public void ResetAllAchievements()
 	{
 		if (!Social.localUser.authenticated)
 		{
@@ -151,7 +151,7 @@ public class GameCenterManager : SingletonMonoBehaviour<GameCenterManager>
 		);
 	}
 
-	public void ReportIncrementalProcess( string achievementID, int deltaPercentage)
+	public void ReportIncrementalProgress( string achievementID, int deltaPercentage)
 	{
 		if ( !Social.localUser.authenticated)
 		{

@@ -11,7 +11,7 @@ public class StageSelectButtons : MonoBehaviour
 	void Awake()
 	{
 		CreateButtons();
-		ButtonsEneble(false);
+		ButtonsEnable(false);
 	}
 
 
@@ -96,7 +96,7 @@ public class StageSelectButtons : MonoBehaviour
 		}
 	}
 
-	public void ButtonsEneble(bool myBool)
+	public void ButtonsEnable(bool myBool)
 	{
 		if( myBool == true )
 		{

@@ -24,7 +24,7 @@ public class TitleCtrl : MonoBehaviour
 	private PopupQuitAppCtrl		quitPopup;
 	private HTTPCtrl				httpCtrl;
 
-	private DataMgr					dataMrgIns;
+	private DataMgr					dataMgrIns;
 	private SoundMgr				soundMgrIns;
 
 	private static CameraMove		cameraMoveCtrl = null;
@@ -99,8 +99,8 @@ public class TitleCtrl : MonoBehaviour
 			GameMgr.GetIns().CreateMgrIns();
 		}
 
-		dataMrgIns = GameMgr.DataMgrIns();
-		Garvevik.KDebug.ASSERT(dataMrgIns != null, "FAILED to get dataMgrIns");
+		dataMgrIns = GameMgr.DataMgrIns();
+		Garvevik.KDebug.ASSERT(dataMgrIns != null, "FAILED to get dataMgrIns");
 		soundMgrIns = GameMgr.SoundMgrIns();
 		httpCtrl = GetComponent<HTTPCtrl>();
 
@@ -202,13 +202,13 @@ public class TitleCtrl : MonoBehaviour
 	//---------------------------------------------------------------
 	private void LoadSaveData()
 	{
-		dataMrgIns.LoadFromLocal();
+		dataMgrIns.LoadFromLocal();
 
 		if( isSavedataInvalid == true ){
 			Garvevik.Native.ShowDialogWithOKCallback(ERROR_POPUP_TITLE, SAVEDATA_INVALID, null, string.Empty);
 		}
 
-		IList<StageData> stageDataList = dataMrgIns.stageDataList;
+		IList<StageData> stageDataList = dataMgrIns.stageDataList;
 
 		for( var i=0; i<21; i++ )
 		{
@@ -248,7 +248,7 @@ public class TitleCtrl : MonoBehaviour
 	{
 		// BGMリスト読み込み
 		string saveInfo = "1";
-		dataMrgIns.GetSaveDataItem("USE_BGM", ref saveInfo);
+		dataMgrIns.GetSaveDataItem("USE_BGM", ref saveInfo);
 		soundMgrIns.bgmEnable = false;
 		if (int.Parse (saveInfo) == 1) {
 			soundMgrIns.bgmEnable = true;
@@ -256,7 +256,7 @@ public class TitleCtrl : MonoBehaviour
 		}
 
 		// SEリスト読み込み
-		dataMrgIns.GetSaveDataItem("USE_SE", ref saveInfo);
+		dataMgrIns.GetSaveDataItem("USE_SE", ref saveInfo);
 		soundMgrIns.seEnabled = int.Parse (saveInfo) == 1;
 
 		state = STATE.IDLE;
@@ -367,7 +367,7 @@ public class TitleCtrl : MonoBehaviour
 			break;
 		case CAMERA_VIEW.STAGE_SELECT_01:
 			dragablePanel.enabled = true;
-			stageSelectButtonsCtrl.ButtonsEneble(true);
+			stageSelectButtonsCtrl.ButtonsEnable(true);
 			// Omote
 			if( banner != null )
 			{
@@ -446,7 +446,7 @@ public class TitleCtrl : MonoBehaviour
 
 		cameraView = CAMERA_VIEW.TITLE;
 		dragablePanel.enabled = false;
-		stageSelectButtonsCtrl.ButtonsEneble(false);
+		stageSelectButtonsCtrl.ButtonsEnable(false);
 		cameraMoveCtrl.StartMove(0, 1500);
 		if( banner != null )
 		{
@@ -512,7 +512,7 @@ public class TitleCtrl : MonoBehaviour
 			// 実績の情報更新
 			//------------------------------
 			achivement.SetStageAchivement (currentClearStage);
-			achivement.SetStarNumAchivement (dataMrgIns.totalStarNum);
+			achivement.SetStarNumAchivement (dataMgrIns.totalStarNum);
 		} else {
 			GameCenterManager.Instance.Login (null);
 		}
@@ -534,7 +534,7 @@ public class TitleCtrl : MonoBehaviour
 			GameCenterManager.Instance.Login (isSuccessed =>  {
 				if (isSuccessed == true) {
 					achivement.SetStageAchivement (currentClearStage);
-					achivement.SetStarNumAchivement (dataMrgIns.totalStarNum);
+					achivement.SetStarNumAchivement (dataMgrIns.totalStarNum);
 					GameCenterManager.Instance.ShowAchievements ();
 				} else {
 					//------------------------------

@@ -9,7 +9,7 @@ public class ObjectMgr
 	public GameObject player { get; private set; }
 	public GameObject cameraAndBG { get; private set; }
 	public GameObject sideWalls { get; private set; }
-	public GameObject explosoin { get; private set; }
+	public GameObject explosion { get; private set; }
 	public GameObject tapEffect { get; private set; }
 	public GameObject collisionEffect { get; private set; }
 	public GameObject loading { get; private set; }
@@ -19,7 +19,7 @@ public class ObjectMgr
 		player			= CreateObject("Prefab/Game/Player");
 		cameraAndBG		= CreateObject("Prefab/Game/CameraAndBG");
 		sideWalls		= CreateObject("Prefab/Game/SideWalls");
-		explosoin		= CreateObject("Prefab/Game/Explosion");
+		explosion		= CreateObject("Prefab/Game/Explosion");
 		tapEffect		= CreateObject("Prefab/Game/TapEffect");
 		collisionEffect	= CreateObject("Prefab/Game/CollisionEffect");
 		loading			= CreateObject("Prefab/Game/Loading");

@@ -128,7 +128,7 @@ public class GameControl : MonoBehaviour
 
 
 
-        explosion = objMgrIns.explosoin;
+        explosion = objMgrIns.explosion;
 
     }
 

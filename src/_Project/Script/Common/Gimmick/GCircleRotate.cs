@@ -9,7 +9,7 @@ public class GCircleRotate : MonoBehaviour
 	}
 
 	[SerializeField]
-	private RotatePrame[] rotatePrameList;
+	private RotateParam[] rotatePrameList;
 	[SerializeField]
 	private END_TYPE endType;
 
@@ -22,7 +22,7 @@ public class GCircleRotate : MonoBehaviour
 
 	private bool isWaiting;
 	private float amountZ;
-	private float targetAmoutnZ;
+	private float targetAmountZ;
 
 	private float exAmountZ;
 
@@ -34,7 +34,7 @@ public class GCircleRotate : MonoBehaviour
 
 		this.index = 0;
 
-		this.targetAmoutnZ = this.rotatePrameList[this.index].angleAmount;
+		this.targetAmountZ = this.rotatePrameList[this.index].angleAmount;
 
 		this.angleSpeed = this.rotatePrameList[this.index].angleSpeed;
 
@@ -49,13 +49,13 @@ public class GCircleRotate : MonoBehaviour
 			return;
 		}
 
-		this.amountZ += Time.deltaTime*this.angleSpeed*Mathf.Sign(this.targetAmoutnZ);
+		this.amountZ += Time.deltaTime*this.angleSpeed*Mathf.Sign(this.targetAmountZ);
 
-		if (Mathf.Abs(this.amountZ) > Mathf.Abs(this.targetAmoutnZ))
+		if (Mathf.Abs(this.amountZ) > Mathf.Abs(this.targetAmountZ))
 		{
-			this.transform.localRotation = Quaternion.Euler(new Vector3(this.transform.localEulerAngles.x,this.transform.localEulerAngles.y,this.exAmountZ + this.targetAmoutnZ*Mathf.Sign(this.angleSpeed)));
+			this.transform.localRotation = Quaternion.Euler(new Vector3(this.transform.localEulerAngles.x,this.transform.localEulerAngles.y,this.exAmountZ + this.targetAmountZ*Mathf.Sign(this.angleSpeed)));
 
-			this.exAmountZ = this.exAmountZ + this.targetAmoutnZ*Mathf.Sign(this.angleSpeed);
+			this.exAmountZ = this.exAmountZ + this.targetAmountZ*Mathf.Sign(this.angleSpeed);
 
 			this.Invoke("Resume",this.rotatePrameList[this.index].interval);
 
@@ -83,7 +83,7 @@ public class GCircleRotate : MonoBehaviour
 			{
 				this.index++;
 
-				this.targetAmoutnZ = this.rotatePrameList[this.index].angleAmount;
+				this.targetAmountZ = this.rotatePrameList[this.index].angleAmount;
 
 				this.angleSpeed = this.rotatePrameList[this.index].angleSpeed;
 
@@ -101,7 +101,7 @@ public class GCircleRotate : MonoBehaviour
 				this.index++;
 			}
 
-			this.targetAmoutnZ = this.rotatePrameList[this.index].angleAmount;
+			this.targetAmountZ = this.rotatePrameList[this.index].angleAmount;
 
 			this.angleSpeed = this.rotatePrameList[this.index].angleSpeed;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public class MovePrame
+public class MoveParam
 {
 	public Vector2 amount;
 	public float interval;
@@ -32,7 +32,7 @@ public class GimmickMoveByAmount : MonoBehaviour
 	private bool isAoutStart = true;
 
 	[SerializeField]
-	private MovePrame[] moveAmountList;
+	private MoveParam[] moveAmountList;
 	[SerializeField]
 	private END_TYPE endType;
 	

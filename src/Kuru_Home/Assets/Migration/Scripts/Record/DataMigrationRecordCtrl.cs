@@ -51,7 +51,7 @@ public class DataMigrationRecordCtrl : MonoBehaviour {
             loading.transform.FindChild("Label").GetComponent<UILabel>().text = "通信中";
             loading.SetActive(true);
 
-            StartCoroutine(MyRecord());
+            StartCoroutine(Record());
 
             return;
         };
@@ -81,7 +81,7 @@ public class DataMigrationRecordCtrl : MonoBehaviour {
         cautionCtrl.Open();
     }
 
-    IEnumerator MyRecord()
+    IEnumerator Record()
     {
         //POST通信用
         var form = new WWWForm();

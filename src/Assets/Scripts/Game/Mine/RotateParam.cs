@@ -2,7 +2,7 @@ using UnityEngine;
 
 [System.Serializable]
 
-public class RotatePrame
+public class RotateParam
 {
 
 	public float angleAmount;
