@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CameraMove : MonoBehaviour {
 
-	private const int CAMERA_SPEED = 1500;
+	public const int CAMERA_SPEED = 1500;
 
 	public GameObject uiCamera{get;private set;}
 	public DelegateFunc delegateFunc;

@@ -82,7 +82,7 @@ public class OpeningCtrlNew : MonoBehaviour {
 
 
 		if( playOpId != 0 ){
-			cam.StartMove( -1024*playOpId, 1500 );
+			cam.StartMove( -1024*playOpId, CameraMove.CAMERA_SPEED );
 			soundMgrIns.PlaySE(SoundMgr.SE_TYPE.SCROLL);
 			timer.Reset();
 		}

@@ -429,7 +429,7 @@ public class TitleCtrl : MonoBehaviour
 		{
 			cameraView = CAMERA_VIEW.STAGE_SELECT_01;
 			topCtrl.ButtonsEnable(false);
-			cameraMoveCtrl.StartMove(SELECT_01_POSY, 1500);
+			cameraMoveCtrl.StartMove(SELECT_01_POSY, CameraMove.CAMERA_SPEED);
 			soundMgrIns.PlaySE(SoundMgr.SE_TYPE.SCROLL, false, false);
 			if( banner != null )
 			{
@@ -447,7 +447,7 @@ public class TitleCtrl : MonoBehaviour
 		cameraView = CAMERA_VIEW.TITLE;
 		dragablePanel.enabled = false;
 		stageSelectButtonsCtrl.ButtonsEnable(false);
-		cameraMoveCtrl.StartMove(0, 1500);
+		cameraMoveCtrl.StartMove(0, CameraMove.CAMERA_SPEED);
 		if( banner != null )
 		{
 			banner.Remove();
