@@ -163,9 +163,7 @@ public class SNSShare : MonoBehaviour
 
 	private static string lineUrl (string text, string url)
 	{
-		string myText = text;
-		string myUrl = url;
-		string body = myText + " " + myUrl;
+		string body = text + " " + url;
 		const string lineMessageUrl = "http://line.me/R/msg/text/?";
 		return lineMessageUrl + body;
 	}
@@ -252,13 +250,10 @@ public class SNSShare : MonoBehaviour
 
 	private static string twitterUrl (string text, string url, string tags)
 	{
-		string myText = text;
-		string myUrl = url;
-		string myTags = tags;
 		const string tweetUrl = "http://twitter.com/intent/tweet?text=";
 		const string urlUrl = "&url=";
 		const string hashtagUrl = "&hashtags=";
-		return tweetUrl + WWW.EscapeURL (myText) + urlUrl + WWW.EscapeURL (myUrl) + hashtagUrl + WWW.EscapeURL (myTags);
+		return tweetUrl + WWW.EscapeURL (text) + urlUrl + WWW.EscapeURL (url) + hashtagUrl + WWW.EscapeURL (tags);
 	}
 
 

@@ -24,11 +24,11 @@ public class GimmickBlackHole : MonoBehaviour
 		this.isMove = this.isAoutStart;
 		this.isScaleUping = this.isAoutStart;
 
-		this.originalPos = (Vector2)this.transform.localPosition;
+		this.originalPos = this.transform.localPosition;
 
-		this.originalScale = (Vector2)this.transform.localScale;
+		this.originalScale = this.transform.localScale;
 
-		this.transform.localScale = (Vector3)Vector2.zero;
+		this.transform.localScale = Vector2.zero;
 	}
 
 	// Use this for initialization
@@ -56,14 +56,14 @@ public class GimmickBlackHole : MonoBehaviour
 
 		if (this.isScaleUping)
 		{
-			Vector2 localScale = (Vector2)this.transform.localScale;
+			Vector2 localScale = this.transform.localScale;
 			if (this.originalScale.x > localScale.x)
 			{
-				this.transform.localScale = (Vector3)new Vector2(localScale.x+0.05f,localScale.y+0.05f);
+				this.transform.localScale = new Vector2(localScale.x+0.05f,localScale.y+0.05f);
 			}
 			else
 			{
-				this.transform.localScale = (Vector3)this.originalScale;
+				this.transform.localScale = this.originalScale;
 				this.isScaleUping = false;
 			}
 		}

@@ -18,7 +18,7 @@ public class GimmickDebri : MonoBehaviour
 
 	void Awake()
 	{
-		this.targetPos = (Vector2)this.targetObj.transform.localPosition;
+		this.targetPos = this.targetObj.transform.localPosition;
 
 		this.maxPos = Vector2.one*10;
 
@@ -48,7 +48,7 @@ public class GimmickDebri : MonoBehaviour
 			return;
 		}
 
-		Vector2 actualPos = (Vector2)this.transform.localPosition;
+		Vector2 actualPos = this.transform.localPosition;
 
 		Vector2 distant = this.targetPos - actualPos;
 		

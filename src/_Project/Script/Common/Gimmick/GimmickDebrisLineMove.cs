@@ -38,7 +38,7 @@ public class GimmickDebrisLineMove : MonoBehaviour
 			cellList.Add(cell);
 		}
 		
-		this.pingpong = this.GetComponent<PingPong>() as PingPong;
+		this.pingpong = this.GetComponent<PingPong>();
 	}
 
 	void OnBecameInvisible()

@@ -45,7 +45,7 @@ public class GimmickEscalator : MonoBehaviour
 		}
 
 		this.endVec2 = new Vector2(this.directionVec2.x*(this.stepNum-1),this.directionVec2.y*(this.stepNum-1));
-		transform.FindChild("End").transform.localPosition = (Vector3)this.endVec2;
+		transform.FindChild("End").transform.localPosition = this.endVec2;
 
 		var origin = transform.FindChild("Move").gameObject;
 		this.stepList = new List<Transform>();
@@ -73,7 +73,7 @@ public class GimmickEscalator : MonoBehaviour
 				beMoveVec2 = Vector2.zero;
 			}
 
-			this.stepList[i].transform.localPosition = (Vector3)beMoveVec2;
+			this.stepList[i].transform.localPosition = beMoveVec2;
 		}
 	}
 }

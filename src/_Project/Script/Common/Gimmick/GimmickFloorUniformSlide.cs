@@ -12,9 +12,9 @@ public class GimmickFloorUniformSlide : MonoBehaviour
 
 	private void Awake()
 	{
-		this.pingpong = this.GetComponent<PingPong>() as PingPong;
+		this.pingpong = this.GetComponent<PingPong>();
 
-		this.initPos = (Vector2)this.transform.localPosition;
+		this.initPos = this.transform.localPosition;
 	}
 
 	void Update () 

@@ -23,7 +23,7 @@ public class GimmickIntervalMove : MonoBehaviour
 	{
 		this.sign = Mathf.Sign(amountX);
 
-		this.firstPos = (Vector2)this.transform.localPosition;
+		this.firstPos = this.transform.localPosition;
 
 		this.Invoke("Move",this.interval);
 	}

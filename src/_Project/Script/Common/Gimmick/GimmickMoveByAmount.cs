@@ -63,7 +63,7 @@ public class GimmickMoveByAmount : MonoBehaviour
 		this.isWaiting = false;
 		this.index = 0;
 		this.targetAmount = this.moveAmountList[this.index].amount;
-		this.originalPos = (Vector2)transform.localPosition;
+		this.originalPos = transform.localPosition;
 		this.state = STATE.GO;
 	}
 	
@@ -92,7 +92,7 @@ public class GimmickMoveByAmount : MonoBehaviour
 			this.originalPos =new Vector2(
 				this.originalPos.x + this.targetAmount.x,
 				this.originalPos.y + this.targetAmount.y);
-			transform.localPosition = (Vector3)this.originalPos;
+			transform.localPosition = this.originalPos;
 			this.totalAmount = 0;
 
 			this.OnComplete();

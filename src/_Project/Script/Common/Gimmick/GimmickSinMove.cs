@@ -19,7 +19,7 @@ public class GimmickSinMove : MonoBehaviour
 
 	void Awake()
 	{
-		this.firstPos = (Vector2)transform.localPosition;
+		this.firstPos = transform.localPosition;
 	}
 
 	void Start()

@@ -70,7 +70,7 @@ public class DataMigrationReadCtrl : MonoBehaviour {
         form.AddField("api", "tunnel");
 
         //UUID
-        form.AddField("UUID", (string)SaveDataManager.uuid);
+        form.AddField("UUID", SaveDataManager.uuid);
 
         //バージョン番号
         form.AddField("version", BundleVersion.version);

@@ -90,10 +90,10 @@ public class DataMigrationRecordCtrl : MonoBehaviour {
         form.AddField("api", "tunnel");
 
         //ユーザーID
-        form.AddField("usrId", (string)SaveDataManager.user_id);
+        form.AddField("usrId", SaveDataManager.user_id);
 
         //UUID
-        form.AddField("UUID", (string)SaveDataManager.uuid);
+        form.AddField("UUID", SaveDataManager.uuid);
 
         //バージョン番号
         form.AddField("version", BundleVersion.version);
