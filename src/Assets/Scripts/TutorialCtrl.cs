@@ -127,7 +127,7 @@ public class TutorialCtrl : GameControl
 					buttonPause.GetComponent<UIButton>().isEnabled = true;
 				});
 			break;
-		// 最初のタッチ髪飾りのメッセージ
+		// 最初のタッチ操作のメッセージ
 		case TutorialEventType.TYPE.SHOW_MESSAGE_MAKE_GRAVITY:
 			
 			// 一時停止中はゲーム終了しないのでリトライボタンを使用不能に
@@ -234,7 +234,7 @@ public class TutorialCtrl : GameControl
 		// プレイヤーの操作を不能にする
 		IsPlayerControl(false);
 		
-		// ゲームの時間が進がくなるように
+		// ゲームの時間が進まなくなるように
 		Time.timeScale = 0;
 	}
 	

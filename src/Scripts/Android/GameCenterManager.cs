@@ -30,7 +30,7 @@ public class GameCenterManager : SingletonMonoBehaviour<GameCenterManager>
 	/// <summary>
 	/// ログイン状態を取得
 	/// </summary>
-	/// <returns>是否已经登陆</returns>
+	/// <returns>ログインしているか</returns>
 	public bool isLogin()
 	{
 		return Social.localUser.authenticated;

@@ -498,7 +498,7 @@ public class TitleCtrl : MonoBehaviour
 	}
 
 
-	// GoogleSer≪vice Pluginで実績表示のため
+	// Google Service Pluginで実績表示のため
 	public void OnGoogleClick()
 	{
 		//--------------------------------------------------
