@@ -52,7 +52,7 @@ public class DataTests : GameTest
 		Assert.Equal(new DataMgr().GetSaveDataJson(), SaveDataManager.GetString("SAVE_DATA", ""));
 	}
 
-	// ---- J18 引き継ぎ: タイトルのメニューボタンから Menu シーンへ ----
+	// ---- 引き継ぎ: タイトルのメニューボタンから Menu シーンへ ----
 	static void OpenMenu()
 	{
 		Boot();
@@ -91,7 +91,6 @@ public class DataTests : GameTest
 
 	static string ErrorText(string label) { return Find("UIRoot/PopupError/" + label).GetComponent<UILabel>().text; }
 
-	// J18
 	[Fact]
 	public void RecordThenReadIntoAnotherSaveGivesTheFirstSaveBack()
 	{
@@ -131,7 +130,7 @@ public class DataTests : GameTest
 		Assert.Equal("Title", Application.loadedLevelName);
 	}
 
-	// J18: パスワード違いはサーバーの文言、戻るで閉じれば通信しない
+	// パスワード違いはサーバーの文言、戻るで閉じれば通信しない
 	[Fact]
 	public void AWrongPasswordShowsTheServersMessage()
 	{
@@ -165,7 +164,7 @@ public class DataTests : GameTest
 		return port;
 	}
 
-	// J18: サーバーが応えなければ接続エラー
+	// サーバーが応えなければ接続エラー
 	[Fact]
 	public void WithNoServerTheConnectionErrorIsShown()
 	{
@@ -185,7 +184,6 @@ public class DataTests : GameTest
 		Assert.StartsWith("http://stg.tunnel.gamestudio.tunnel/tunnel/tool/signup?api=tunnel&", ServerUrlManager.SignUpUrl);
 	}
 
-	// J19
 	[Fact]
 	public void NativeDialogsCallBackWithTheButtonPressed()
 	{
@@ -205,7 +203,7 @@ public class DataTests : GameTest
 		Assert.Equal("1.0.0", Native.GetAppVersion());
 	}
 
-	// ---- J20 サーバー API ----
+	// ---- サーバー API ----
 	/// <summary>一度だけ答える 127.0.0.1 のサーバー。受けた要求を残す</summary>
 	sealed class OneAnswer : IDisposable
 	{
@@ -246,7 +244,6 @@ public class DataTests : GameTest
 		return results;
 	}
 
-	// J20
 	[Fact]
 	public void RequestsAreSignedAndOnlySignedAnswersAreAccepted()
 	{
@@ -282,7 +279,7 @@ public class DataTests : GameTest
 		Assert.Equal("インターネットに\n接続できませんでした。", refused.message);
 	}
 
-	// J20: UUID は共通キーで AES (CFB) 暗号化し、IV を先頭に付ける
+	// UUID は共通キーで AES (CFB) 暗号化し、IV を先頭に付ける
 	[Fact]
 	public void TheUuidIsSentEncryptedWithTheCommonKey()
 	{
@@ -296,7 +293,6 @@ public class DataTests : GameTest
 		Assert.Equal("market://details?id=jp.co.dortedor.juuryoku", ServerManager.GetReviewURL());
 	}
 
-	// J21
 	[Fact]
 	public void SavedValuesAreKeptObscuredAndReadBackExactly()
 	{
@@ -324,7 +320,6 @@ public class DataTests : GameTest
 		Assert.NotEqual(uuid, (string)SaveDataManager.uuid);
 	}
 
-	// J22
 	[Fact]
 	public void DecryptOfEncryptGivesTheTextBack()
 	{

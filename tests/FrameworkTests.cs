@@ -9,7 +9,7 @@ using Xunit;
 
 public class FrameworkTests : GameTest
 {
-	// ---- J17 デバッグパネル ----
+	// ---- デバッグパネル ----
 	static DebugPanel DebugPanel()
 	{
 		var panel = Make<DebugPanel>("DebugPanel", p =>
@@ -31,7 +31,6 @@ public class FrameworkTests : GameTest
 		return panel;
 	}
 
-	// J17
 	[Fact]
 	public void DebugPanelUnlocksStagesWithStarsAndJumps()
 	{
@@ -77,7 +76,7 @@ public class FrameworkTests : GameTest
 		Assert.Equal("OpeningNew", Application.loadedLevelName);
 	}
 
-	// J17: ステージではゴールへのワープと星取り
+	// ステージではゴールへのワープと星取り
 	[Fact]
 	public void DebugPanelWarpsToTheGoalAndTakesTheHighestStar()
 	{
@@ -99,7 +98,6 @@ public class FrameworkTests : GameTest
 		Assert.Equal(1f, Time.timeScale);   // 閉じたあとで止まらない
 	}
 
-	// J23
 	[Fact]
 	public void TouchFrameworkTracksPointersTapsAndRaycasts()
 	{
@@ -152,7 +150,6 @@ public class FrameworkTests : GameTest
 		Assert.Equal(InputStat.Phase.up, InputManager.GetStat(0)._PhaseCur);
 	}
 
-	// J24
 	[Fact]
 	public void AdsAndAnalyticsGoThroughTheOmotenashiBridge()
 	{
@@ -180,7 +177,6 @@ public class FrameworkTests : GameTest
 		Assert.Equal(new[] { sdk + "sendSession()" }, StandIn.AndroidCalls);
 	}
 
-	// J25
 	[Fact]
 	public void SnsPostsUseTheAppOrFallBackToTheWeb()
 	{
@@ -203,7 +199,6 @@ public class FrameworkTests : GameTest
 		Assert.Equal("http://line.me/R/msg/text/?" + WWW.EscapeURL("text http://example.com"), StandIn.OpenedUrls.Last());
 	}
 
-	// J26
 	[Fact]
 	public void ContactFormOpensWithTheDeviceAndUser()
 	{
@@ -222,7 +217,6 @@ public class FrameworkTests : GameTest
 			+ WWW.EscapeURL(SystemInfo.operatingSystem) + "&entry_appli=1.0.1&game_id=tunnel", Assert.Single(StandIn.OpenedUrls));
 	}
 
-	// J27
 	[Fact]
 	public void SplashFadesInStaysFadesOutThenLoadsTheNextScene()
 	{
@@ -255,7 +249,7 @@ public class FrameworkTests : GameTest
 		Assert.Equal("Splash1_Black_h", Application.loadedLevelName);
 	}
 
-	// J28: ID のテキストから列挙型のファイルを作り、ID を引ける
+	// ID のテキストから列挙型のファイルを作り、ID を引ける
 	[Fact]
 	public void GameServiceIdsBecomeEnumFilesAndLookups()
 	{
@@ -299,7 +293,7 @@ public class FrameworkTests : GameTest
 		finally { Environment.CurrentDirectory = cwd; }
 	}
 
-	// J28: Omotenashi の AndroidManifest と plist を AppId で書き換える
+	// Omotenashi の AndroidManifest と plist を AppId で書き換える
 	[Fact]
 	public void OmotenashiEditorUpdatesTheManifestAndPlist()
 	{
@@ -323,7 +317,7 @@ public class FrameworkTests : GameTest
 		finally { Environment.CurrentDirectory = cwd; }
 	}
 
-	// ---- J29 演出と小物 ----
+	// ---- 演出と小物 ----
 	static TapEffect Ripple(GameObject parent)
 	{
 		var tap = Scenes.Child(parent, "Ripple", typeof(TapEffect));
@@ -332,7 +326,6 @@ public class FrameworkTests : GameTest
 		return tap.GetComponent<TapEffect>();
 	}
 
-	// J29
 	[Fact]
 	public void TapRippleGrowsAndFadesAndSwipeLeavesATrail()
 	{
@@ -377,7 +370,7 @@ public class FrameworkTests : GameTest
 		swipe.OnEndSwipe();
 	}
 
-	// J29: 遊んでいる最中(ドロイドを操作できる)はタップ演出を出さない
+	// 遊んでいる最中(ドロイドを操作できる)はタップ演出を出さない
 	[Fact]
 	public void TapRippleIsHiddenWhileTheDroidIsControlled()
 	{
@@ -391,7 +384,6 @@ public class FrameworkTests : GameTest
 		Assert.Equal(Vector3.zero, tap.transform.position);
 	}
 
-	// J29
 	[Fact]
 	public void BlackCurtainFadesAndCallsBack()
 	{
@@ -416,7 +408,6 @@ public class FrameworkTests : GameTest
 		Assert.Equal(0f, image.color.a);
 	}
 
-	// J29
 	[Fact]
 	public void HelpersForStringsVersionsResolutionAndKeys()
 	{

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J15: ステージの仕掛け。ステージに置かれるように、遊んでいるステージの中に組み立てる</summary>
+/// <summary>ステージの仕掛け。ステージに置かれるように、遊んでいるステージの中に組み立てる</summary>
 public class GimmickTests : GameTest
 {
 	static void Near(float expected, float actual, float tolerance = 0.1f)

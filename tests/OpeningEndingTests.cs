@@ -3,7 +3,6 @@ using Xunit;
 
 public class OpeningEndingTests : GameTest
 {
-	// J5
 	[Fact]
 	public void OpeningTapsFinishAndAdvancePagesThenTheTutorialLoads()
 	{
@@ -36,7 +35,6 @@ public class OpeningEndingTests : GameTest
 		Assert.Equal("stage0", Application.loadedLevelName);
 	}
 
-	// J16
 	[Fact]
 	public void EndingPlaysItsPagesOnceThenAsksForAReview()
 	{
@@ -61,7 +59,7 @@ public class OpeningEndingTests : GameTest
 		Assert.False(StoreRatingPopup.HasEstimated);
 	}
 
-	// J16: 評価済みならタイトルへ
+	// 評価済みならタイトルへ
 	[Fact]
 	public void EndingGoesToTheTitleWhenAlreadyRated()
 	{

@@ -9,7 +9,6 @@ public class StageTests : GameTest
 	static UIButton Button(string path) { return Find(path).GetComponent<UIButton>(); }
 	static UIViewParentControl Ui { get { return Find("UIViewParent").GetComponent<UIViewParentControl>(); } }
 
-	// J6
 	[Fact]
 	public void StageStartDropsTheCameraShowsStartAndScrolls()
 	{
@@ -81,7 +80,6 @@ public class StageTests : GameTest
 		Assert.True(CameraAndBG.transform.position.y > PlayerObject.transform.position.y + 9f);
 	}
 
-	// J7
 	[Fact]
 	public void HoldingATouchPullsTheDroidWithAGrowingEffectAndGravitySound()
 	{
@@ -109,7 +107,7 @@ public class StageTests : GameTest
 		Assert.False(Se(SoundMgr.SE_TYPE.GRAVITY).isPlaying);
 	}
 
-	// J7: ぶつかる速さで火花の大きさが変わる
+	// ぶつかる速さで火花の大きさが変わる
 	[Fact]
 	public void HitsSetTheSparksByImpactSpeed()
 	{
@@ -151,7 +149,6 @@ public class StageTests : GameTest
 		Assert.False(Se(SoundMgr.SE_TYPE.GRAVITY).isPlaying);
 	}
 
-	// J8
 	[Fact]
 	public void TouchingAStarCountsItAndLightsASlot()
 	{
@@ -170,7 +167,6 @@ public class StageTests : GameTest
 		RunUntil(() => StandIn.Find("PointItem2") == null, 1f);   // アニメーションの最後で消える
 	}
 
-	// J9
 	[Fact]
 	public void TheLaserEndsTheRunAndRetryReloadsTheStage()
 	{
@@ -209,7 +205,6 @@ public class StageTests : GameTest
 		Assert.Equal("Title", Application.loadedLevelName);
 	}
 
-	// J10
 	[Fact]
 	public void PauseStopsTimeAndTheViewResumesRetriesOrLeaves()
 	{
@@ -263,7 +258,6 @@ public class StageTests : GameTest
 
 	static bool Shown(int star) { return Find("UIViewParent/ResultView/ResultStar" + star + "/Star").activeSelf; }
 
-	// J11
 	[Fact]
 	public void ClearingShowsTheResultStarByStarSavesAndNextLoadsTheNextStage()
 	{
@@ -313,7 +307,7 @@ public class StageTests : GameTest
 		Assert.Equal("STAGE2", Find("UIViewParent/LabelStage").GetComponent<UILabel>().text);
 	}
 
-	// J11: 最後のステージは星 3 つで Perfect、タップですぐ結果、エンディングボタン。星が前より少なければ記録は変わらない
+	// 最後のステージは星 3 つで Perfect、タップですぐ結果、エンディングボタン。星が前より少なければ記録は変わらない
 	[Fact]
 	public void LastStagePerfectByTapThenEnding()
 	{
@@ -349,7 +343,6 @@ public class StageTests : GameTest
 		RunUntil(() => Application.loadedLevelName == "EndingNew", 3f);
 	}
 
-	// J12
 	[Fact]
 	public void StageFiveAsksForAReviewOnce()
 	{
@@ -388,7 +381,6 @@ public class StageTests : GameTest
 		Assert.True(Active("UIViewParent/ResultView"));
 	}
 
-	// J13
 	[Fact]
 	public void TweetOpensTheIntentWithTheStageAndStarsAfterTheStars()
 	{
@@ -410,7 +402,6 @@ public class StageTests : GameTest
 		Assert.Equal("ステージ3で、スターを2個獲得しました。 " + ServerUrlManager.ProjURL + " #重力トンネル #サンプル工房 ", text);
 	}
 
-	// J14
 	[Fact]
 	public void TutorialMessagesStopTheDroidAndTheLaserOnlyWarns()
 	{

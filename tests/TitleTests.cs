@@ -4,7 +4,6 @@ using Xunit;
 
 public class TitleTests : GameTest
 {
-	// J1
 	[Fact]
 	public void BootMakesTheManagersAndLoadsTheTitle()
 	{
@@ -29,7 +28,6 @@ public class TitleTests : GameTest
 		Assert.True(StandIn.Find("Setup") != null);
 	}
 
-	// J2
 	[Fact]
 	public void TitleReadsTheSaveIntoTheStageButtonsAndSwitches()
 	{
@@ -63,7 +61,7 @@ public class TitleTests : GameTest
 		Assert.Equal(new[] { 3 }, Enumerable.Range(0, 21).Where(i => stage[i].Find("Circle").gameObject.activeSelf));
 	}
 
-	// J2, J19: 壊れたセーブ -> 初期化してダイアログ
+	// 壊れたセーブ -> 初期化してダイアログ
 	[Fact]
 	public void BrokenSaveIsResetAndADialogSaysSo()
 	{
@@ -86,7 +84,6 @@ public class TitleTests : GameTest
 		Assert.False(TitleCtrl.isSavedataInvalid);
 	}
 
-	// J3
 	[Fact]
 	public void StartScrollsToStageSelectAndTheBackKeyReturns()
 	{
@@ -108,7 +105,6 @@ public class TitleTests : GameTest
 		Assert.False(Find("Title/PopupExit").activeSelf);
 	}
 
-	// J3
 	[Fact]
 	public void BackKeyOnTheTitleOpensTheQuitPopupAndYesQuits()
 	{
@@ -132,7 +128,6 @@ public class TitleTests : GameTest
 		Assert.True(StandIn.QuitAsked);
 	}
 
-	// J3
 	[Fact]
 	public void LinksOpenUrlsAndAchievementsNeedASignIn()
 	{
@@ -164,7 +159,6 @@ public class TitleTests : GameTest
 		Assert.Equal("Menu", Application.loadedLevelName);
 	}
 
-	// J4
 	[Fact]
 	public void StageButtonsLoadTheirStage()
 	{

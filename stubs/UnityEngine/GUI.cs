@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (IMGUI: GUI, GUILayout, GUIStyle): nothing is drawn; a button is "clicked" when the host clicks its label.
-// This is not Unity: a plain replacement (see shared/engine.md).
+// This is not Unity: a plain replacement.
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (Vector2, Vector3, Quaternion, Color, Rect, Bounds, Mathf).
-// This is not Unity: a plain replacement that runs the game's scripts the way Unity runs them (see shared/engine.md).
+// This is not Unity: a plain replacement that runs the game's scripts the way Unity runs them.
 using System;
 
 namespace UnityEngine

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Object, Component, Behaviour, MonoBehaviour, GameObject).
-// This is not Unity: a plain replacement that runs the game's scripts the way Unity runs them (see shared/engine.md).
+// This is not Unity: a plain replacement that runs the game's scripts the way Unity runs them.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (Time, Input, Screen, SystemInfo, Application, Debug, Resources, PlayerPrefs, yield instructions, attributes).
-// This is not Unity: a plain replacement that runs the game's scripts the way Unity runs them (see shared/engine.md).
+// This is not Unity: a plain replacement that runs the game's scripts the way Unity runs them.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,5 +1,5 @@
 // The host's side of the engine stand-in (not Unity API): scenes, prefabs, frames, input, read-outs and settings.
-// This is not Unity: the Player example and the tests drive the game through this one class (see shared/engine.md).
+// This is not Unity: the Player example and the tests drive the game through this one class.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (Transform, RectTransform): a real position/rotation/scale hierarchy.
-// This is not Unity: a plain replacement that runs the game's scripts the way Unity runs them (see shared/engine.md).
+// This is not Unity: a plain replacement that runs the game's scripts the way Unity runs them.
 using System.Collections;
 using System.Collections.Generic;
 

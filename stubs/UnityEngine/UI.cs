@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's uGUI (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems): plain holders; a host's
-// click on a Button invokes its listeners. This is not Unity (see shared/engine.md).
+// click on a Button invokes its listeners. This is not Unity.
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
