@@ -120,7 +120,7 @@ public class GimmickTests : GameTest
 		Hit(bounce.gameObject);
 		Assert.Equal(new Vector2(3f, 5f), rb.velocity);
 
-		var accel = Make<GimmcikAccelFloorCtrl>("Accel", g => { Set(g, "direction", new Vector3(1f, 0f, 0f)); Set(g, "acceleration", 2f); });
+		var accel = Make<GimmickAccelFloorCtrl>("Accel", g => { Set(g, "direction", new Vector3(1f, 0f, 0f)); Set(g, "acceleration", 2f); });
 		Hit(accel.gameObject, "OnCollisionStay2D");
 		Assert.Equal(new Vector2(5f, 5f), rb.velocity);
 

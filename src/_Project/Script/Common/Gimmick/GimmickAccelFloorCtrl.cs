@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class GimmcikAccelFloorCtrl : MonoBehaviour 
+public class GimmickAccelFloorCtrl : MonoBehaviour 
 {
 	[SerializeField]
 	private Vector3 direction;

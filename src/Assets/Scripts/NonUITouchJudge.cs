@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class NonUITouhJudge : MonoBehaviour {
+public class NonUITouchJudge : MonoBehaviour {
 	private PlayerControl player;
 	void Start(){
 		player = GameMgr.ObjectMgrIns().player.GetComponent<PlayerControl>();
